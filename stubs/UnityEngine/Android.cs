@@ -1,0 +1,185 @@
+// Stand-in for Unity's Android bridge (AndroidJavaObject / AndroidJavaClass), a device: a plain
+// stand-in. Each object records the calls made on it; the few Java classes the game uses are
+// modelled (android.content.Intent, java.io.File, android.net.Uri, the Unity player's activity),
+// and startActivity prints the intent it gets and keeps it in AndroidJavaObject.LastStarted.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class AndroidJavaObject : IDisposable
+	{
+		const string IntentClass = "android.content.Intent";
+		const string FileClass = "java.io.File";
+		const string UriClass = "android.net.Uri";
+		const string PlayerClass = "com.unity3d.player.UnityPlayer";
+		const string ActivityClass = "com.unity3d.player.UnityPlayerActivity";
+
+		// android.content.Intent's string constants, with their values on Android.
+		static readonly Dictionary<string, string> IntentConstants = new Dictionary<string, string>
+		{
+			["ACTION_SEND"] = "android.intent.action.SEND",
+			["ACTION_VIEW"] = "android.intent.action.VIEW",
+			["EXTRA_SUBJECT"] = "android.intent.extra.SUBJECT",
+			["EXTRA_TITLE"] = "android.intent.extra.TITLE",
+			["EXTRA_TEXT"] = "android.intent.extra.TEXT",
+			["EXTRA_STREAM"] = "android.intent.extra.STREAM",
+		};
+
+		static AndroidJavaObject activity;
+
+		/// <summary>The last intent passed to startActivity since launch, or null.</summary>
+		public static AndroidJavaObject LastStarted { get; private set; }
+		/// <summary>Every intent passed to startActivity since launch, in order.</summary>
+		public static readonly List<AndroidJavaObject> Started = new List<AndroidJavaObject>();
+
+		static AndroidJavaObject()
+		{
+			Engine.Resetting += () =>
+			{
+				LastStarted = null;
+				Started.Clear();
+				activity = null;
+			};
+		}
+
+		public string ClassName { get; }
+		/// <summary>The calls made on this object, e.g. "setType(image/*)", "static fromFile(java.io.File /x.png)".</summary>
+		public readonly List<string> Calls = new List<string>();
+		public bool Disposed { get; private set; }
+
+		// An intent's action, MIME type and extras (null for other classes).
+		public string Action { get; private set; }
+		public string MimeType { get; private set; }
+		public readonly Dictionary<string, object> Extras = new Dictionary<string, object>();
+
+		// A java.io.File's path, or an android.net.Uri's text.
+		readonly string value;
+
+		public AndroidJavaObject(string className, params object[] args)
+		{
+			ClassName = className;
+			args = args ?? new object[0];
+			if (className == FileClass && args.Length >= 1)
+				value = Text(args[0]);
+			else if (className == UriClass && args.Length >= 1)
+				value = Text(args[0]);
+		}
+
+		public void Call(string methodName, params object[] args)
+		{
+			Invoke(methodName, args ?? new object[0]);
+		}
+
+		public ReturnType Call<ReturnType>(string methodName, params object[] args)
+		{
+			return (ReturnType)Invoke(methodName, args ?? new object[0]);
+		}
+
+		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
+		{
+			args = args ?? new object[0];
+			Calls.Add("static " + Describe(methodName, args));
+			if (ClassName == UriClass && methodName == "fromFile" && args.Length == 1 && args[0] is AndroidJavaObject file && file.ClassName == FileClass)
+				return (ReturnType)(object)new AndroidJavaObject(UriClass, "file://" + file.value);
+			if (ClassName == UriClass && methodName == "parse" && args.Length == 1)
+				return (ReturnType)(object)new AndroidJavaObject(UriClass, Text(args[0]));
+			throw new InvalidOperationException("Android stand-in: no static method " + methodName + " on " + ClassName);
+		}
+
+		public FieldType GetStatic<FieldType>(string fieldName)
+		{
+			Calls.Add("static get " + fieldName);
+			if (ClassName == IntentClass && typeof(FieldType) == typeof(string) && IntentConstants.TryGetValue(fieldName, out string constant))
+				return (FieldType)(object)constant;
+			if (ClassName == PlayerClass && fieldName == "currentActivity" && typeof(FieldType) == typeof(AndroidJavaObject))
+			{
+				if (activity == null)
+					activity = new AndroidJavaObject(ActivityClass);
+				return (FieldType)(object)activity;
+			}
+			throw new InvalidOperationException("Android stand-in: no static field " + fieldName + " on " + ClassName);
+		}
+
+		public void Dispose()
+		{
+			Disposed = true;
+		}
+
+		object Invoke(string methodName, object[] args)
+		{
+			Calls.Add(Describe(methodName, args));
+			if (ClassName == IntentClass)
+			{
+				switch (methodName)
+				{
+					case "setAction" when args.Length == 1:
+						Action = Text(args[0]);
+						return this;
+					case "setType" when args.Length == 1:
+						MimeType = Text(args[0]);
+						return this;
+					case "putExtra" when args.Length == 2:
+						Extras[Text(args[0])] = args[1];
+						return this;
+				}
+			}
+			else if (ClassName == FileClass)
+			{
+				switch (methodName)
+				{
+					case "exists" when args.Length == 0:
+						return value != null && (System.IO.File.Exists(value) || System.IO.Directory.Exists(value));
+					case "getPath" when args.Length == 0:
+					case "getAbsolutePath" when args.Length == 0:
+						return value;
+				}
+			}
+			else if (ClassName == UriClass)
+			{
+				if (methodName == "toString" && args.Length == 0)
+					return value;
+			}
+			else if (ClassName == ActivityClass)
+			{
+				if (methodName == "startActivity" && args.Length == 1 && args[0] is AndroidJavaObject intent && intent.ClassName == IntentClass)
+				{
+					LastStarted = intent;
+					Started.Add(intent);
+					Debug.Log("Android startActivity: " + intent);
+					return null;
+				}
+			}
+			throw new InvalidOperationException("Android stand-in: no method " + Describe(methodName, args) + " on " + ClassName);
+		}
+
+		static string Text(object o) => o?.ToString() ?? "null";
+
+		static string Describe(string methodName, object[] args)
+		{
+			return methodName + "(" + string.Join(", ", args.Select(Text)) + ")";
+		}
+
+		public override string ToString()
+		{
+			if (ClassName == IntentClass)
+			{
+				string extras = string.Join(", ", Extras.Select(kv => kv.Key + "=" + Text(kv.Value)));
+				return "Intent action=" + (Action ?? "null") + " type=" + (MimeType ?? "null") + " extras={" + extras + "}";
+			}
+			if (ClassName == UriClass)
+				return value ?? "";
+			if (ClassName == FileClass)
+				return FileClass + " " + value;
+			return ClassName;
+		}
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className)
+		{
+		}
+	}
+}
