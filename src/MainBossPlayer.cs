@@ -598,7 +598,7 @@ public class MainBossPlayer : MonoBehaviour
 	{
 		// The shield lasts for the upgraded "timebaove" value, 3 s by default. Casting again
 		// restarts the timer.
-		int time = PlayerPrefs.GetInt("timebaove", 3);
+		float time = PlayerPrefs.GetFloat("timebaove", 3f);
 		yield return new WaitForSeconds(time);
 		_baove_bool = false;
 		Baove.SetActive(false);

@@ -343,8 +343,7 @@ public class ManagerController : MonoBehaviour
             PanelQuest.SetActive(false);
             PanelMaplv.SetActive(true);
             CoinBg.transform.GetChild(0).GetComponent<Text>().text = PlayerPrefs.GetInt("coin", 0).ToString();
-            // CoinBg stays hidden on the map tab, although its text is still refreshed.
-            CoinBg.SetActive(false);
+            CoinBg.SetActive(true);
             _maplv_bool = true;
         }
 

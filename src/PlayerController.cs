@@ -320,8 +320,8 @@ public class PlayerController : MonoBehaviour
 
     IEnumerator boolBaove()
     {
-        // Shield length in whole seconds from "timebaove", default 3.
-        int time = PlayerPrefs.GetInt("timebaove", 3);
+        // Shield length in seconds from the "timebaove" float, default 3.
+        float time = PlayerPrefs.GetFloat("timebaove", 3);
         yield return new WaitForSeconds(time);
         _baove_bool = false;
         EffectBaove.SetActive(false);

@@ -326,7 +326,7 @@ public class Songoku : BossBasic
     }
 
     /// <summary>
-    /// Jitters the main camera by up to shake units on x and y each frame for 2 seconds, then
+    /// Jitters the main camera by up to shake units on x and y each frame for 3 seconds, then
     /// restores the position it had when the shake began. Any camera move made elsewhere during the
     /// shake is overwritten.
     /// </summary>
@@ -336,7 +336,7 @@ public class Songoku : BossBasic
 
         Vector3 originalCamPos = Camera.main.transform.position;
 
-        while (elapsed < 2.0f)
+        while (elapsed < 3.0f)
         {
             elapsed += Time.deltaTime;
 

@@ -170,8 +170,8 @@ public class UpgradeBoss : MonoBehaviour {
 
 	void OnBuyClick(){
 		int money = PlayerPrefs.GetInt ("coin", 0);
-		// Coins must exceed the price: with giaSkill 200, 201 coins buys and 200 does not.
-		if (money > giaSkill) {
+		// Coins must reach the price: with giaSkill 200, 200 coins buys and 199 does not.
+		if (money >= giaSkill) {
 			int m = PlayerPrefs.GetInt ("coin", 0);
 			PlayerPrefs.SetInt ("coin", m - giaSkill);
 			BuyButton.interactable = false;

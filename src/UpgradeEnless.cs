@@ -32,13 +32,13 @@ public class UpgradeEnless : MonoBehaviour
         UpgradeMau.text = "(  +  " + PlayerPrefs.GetInt("upgrade_mau_txt", 0) + "  )";
         UpgradeMana.text = "(  +  " + PlayerPrefs.GetInt("upgrade_mana_txt", 0) + "  )";
 
-        // Before the first purchase the displayed prices fall back to 300.
+        // Before the first purchase the displayed prices fall back to the first price charged.
         txtAddMau.text = PlayerPrefs.GetInt(maukey, 300).ToString();
         txtAddMana.text = PlayerPrefs.GetInt(manakey, 300).ToString();
-        txtTimebaove.text = PlayerPrefs.GetInt("timebaove_tang", 300).ToString();
-        txtGiam_hc_baove.text = PlayerPrefs.GetInt("timehcbaove_tang", 300).ToString();
-        txtGiam_hc_phitieu.text = PlayerPrefs.GetInt("timehcshuriken_tang", 300).ToString();
-        txtGiam_hc_untill.text = PlayerPrefs.GetInt("timehcuntill_tang", 300).ToString();
+        txtTimebaove.text = PlayerPrefs.GetInt("timebaove_tang", 200).ToString();
+        txtGiam_hc_baove.text = PlayerPrefs.GetInt("timehcbaove_tang", 200).ToString();
+        txtGiam_hc_phitieu.text = PlayerPrefs.GetInt("timehcshuriken_tang", 250).ToString();
+        txtGiam_hc_untill.text = PlayerPrefs.GetInt("timehcuntill_tang", 350).ToString();
 
         // btn
         if (PlayerPrefs.GetInt("coin") < PlayerPrefs.GetInt(maukey, 300))
@@ -141,7 +141,7 @@ public class UpgradeEnless : MonoBehaviour
         OnEnable();
     }
     /// <summary>
-    /// Lowers the "timehcuntill" float by 1 per purchase, starting from 5 (5 → 4 → 3). The price
+    /// Lowers the "timehcuntill" float by 1 per purchase, starting from 8 (8 → 7 → 6). The price
     /// starts at 350 and doubles.
     /// </summary>
     public void GiamHoiChieuUntil()
@@ -160,13 +160,13 @@ public class UpgradeEnless : MonoBehaviour
         PlayerPrefs.SetInt("coin", coinOld - time);
         ManagerController.Ins.CoinBg.transform.GetChild(0).GetComponent<Text>().text = PlayerPrefs.GetInt("coin", 0).ToString();
 
-        float timeKey = PlayerPrefs.GetFloat(timehcuntillkey, 5);
+        float timeKey = PlayerPrefs.GetFloat(timehcuntillkey, 8);
         PlayerPrefs.SetFloat(timehcuntillkey, timeKey - 1);
 
         OnEnable();
     }
     /// <summary>
-    /// Works the same way for "timehcshuriken": the value starts at 5 and drops by 1, and the price
+    /// Works the same way for "timehcshuriken": the value starts at 6 and drops by 1, and the price
     /// starts at 250.
     /// </summary>
     public void GiamHoiChieuPhitieu()
@@ -185,7 +185,7 @@ public class UpgradeEnless : MonoBehaviour
         PlayerPrefs.SetInt("coin", coinOld - time);
         ManagerController.Ins.CoinBg.transform.GetChild(0).GetComponent<Text>().text = PlayerPrefs.GetInt("coin", 0).ToString();
 
-        float timeKey = PlayerPrefs.GetFloat(timehcshurikenkey, 5);
+        float timeKey = PlayerPrefs.GetFloat(timehcshurikenkey, 6);
         PlayerPrefs.SetFloat(timehcshurikenkey, timeKey - 1);
 
         OnEnable();
