@@ -7,7 +7,7 @@ public class API : MonoBehaviour
 {
 	public static API api = null;
 
-	private string url = "http://api.gameservice.example/service/game/YOUR_APP_ID";
+	public string url = "http://api.gameservice.example/service/game/YOUR_APP_ID";
 
 	//Data App
 	private string app_version;

@@ -80,7 +80,7 @@ namespace UnityEngine
 				var copy = (Component)c.MemberwiseClone();
 				copy._gameObject = go;
 				copy.destroyed = false;
-				copy._awoken = copy._started = false;
+				copy._awoken = copy._started = copy._live = false;
 				(copy as Collider2D)?.NewId();
 				go.components.Add(copy);
 				map[c] = copy;
@@ -128,7 +128,7 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		internal GameObject _gameObject;
-		internal bool _awoken, _started;
+		internal bool _awoken, _started, _live;
 
 		public GameObject gameObject => _gameObject;
 		public Transform transform => _gameObject?.transform;
@@ -136,7 +136,7 @@ namespace UnityEngine
 		public T GetComponent<T>() => _gameObject.GetComponent<T>();
 		public Component GetComponent(Type type) => _gameObject.GetComponent(type);
 		public T GetComponentInChildren<T>() => _gameObject.GetComponentInChildren<T>();
-		public T[] GetComponents<T>() => _gameObject.components.OfType<T>().ToArray();
+		public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
 	}
 
 	public class Behaviour : Component
@@ -150,7 +150,7 @@ namespace UnityEngine
 			{
 				if (_enabled == value) return;
 				_enabled = value;
-				if (_awoken && _gameObject.activeInHierarchy) Engine.Send(this, value ? "OnEnable" : "OnDisable");
+				if (_awoken && _gameObject.activeInHierarchy && _live != value) { _live = value; Engine.Send(this, value ? "OnEnable" : "OnDisable"); }
 			}
 		}
 	}
@@ -227,6 +227,7 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
 		public T GetComponentInChildren<T>()
@@ -483,7 +484,8 @@ namespace UnityEngine
 		{
 			if (c.destroyed || !c._gameObject.activeInHierarchy) return;
 			if (!c._awoken) { c._awoken = true; Send(c, "Awake"); }
-			if (c is Behaviour b && !b.enabled || !c._gameObject.activeInHierarchy) return;
+			if (c is Behaviour b && !b.enabled || !c._gameObject.activeInHierarchy || c._live) return;
+			c._live = true;
 			Send(c, "OnEnable");
 		}
 
@@ -498,7 +500,7 @@ namespace UnityEngine
 		internal static void Deactivate(GameObject go)
 		{
 			foreach (Component c in go.components.ToList())
-				if (c._awoken && (!(c is Behaviour b) || b.enabled)) Send(c, "OnDisable");
+				if (c._live) { c._live = false; Send(c, "OnDisable"); }
 			coroutines.RemoveAll(co => co.owner != null && co.owner._gameObject == go);
 			Physics2D.Forget(go);
 			foreach (Transform child in go.transform._children.ToList())
@@ -519,7 +521,7 @@ namespace UnityEngine
 			}
 			else if (obj is Component c)
 			{
-				if (c._awoken && Runs(c)) Send(c, "OnDisable");
+				if (c._live) { c._live = false; Send(c, "OnDisable"); }
 				c._gameObject.components.Remove(c);
 				c.destroyed = true;
 				coroutines.RemoveAll(co => co.owner == c);
