@@ -1,0 +1,215 @@
+using System;
+using System.IO;
+using System.Linq;
+using Facebook.Unity;
+using PathologicalGames;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Jobs 1 (launch), 2 (home tabs), 16 (ads), 17 (Facebook) and 18 (sound).</summary>
+public class ServicesTests
+{
+	static AudioSource Music => SoundManagerController.Instance.BackgroundSound;
+
+	[Fact]
+	public void Launch_MakesPoolsFetchesSettingsStartsAdsAndShowsHome()
+	{
+		Play.Launch();
+		Play.Wait(0.1f);
+		foreach (string pool in new[] { "enemy", "vukhi", "ground", "poolboss", "Effect", "backgroud" })
+			Assert.True(PoolManager.Pools.ContainsKey(pool), pool);
+		Assert.True(Music.isPlaying);
+		Assert.Equal("1.0", PlayerPrefs.GetString("app_version"));
+		Assert.Equal("ca-app-pub-0000000000000000/1111111111", AdMobAndroid.BannerAdUnitId);
+		Assert.True(AdMobAndroid.BannerVisible);
+		Assert.NotNull(Play.Get<PubNotification>("API"));
+		Assert.True(Play.Active("PanelHome"));   // ImageSmartBanner hides when UpgradeBoss's check of google.com fails
+		Assert.False(Play.Active("Easytouch"));
+		Play.NoErrors();
+	}
+
+	// The "sound" pref: 1 is muted.
+	[Theory]
+	[InlineData(0, true, "sound_on")]
+	[InlineData(1, false, "sound_off")]
+	public void Launch_PlaysMusicUnlessMuted(int sound, bool playing, string icon)
+	{
+		Play.Launch(() => PlayerPrefs.SetInt("sound", sound));
+		Assert.Equal(playing, Music.isPlaying);
+		Assert.Equal(icon, Play.Get<Image>("BtnSetting").sprite.name);
+	}
+
+	// Remote settings are fetched on a first launch (null) and when the last fetch is over 3 days old.
+	[Theory]
+	[InlineData(null, true)]
+	[InlineData(4, true)]
+	[InlineData(3, false)]
+	public void Launch_FetchesSettingsWhenAbsentOrOverThreeDaysOld(int? daysAgo, bool fetched)
+	{
+		string saved = daysAgo == null ? null : DateTime.Now.AddDays(-daysAgo.Value).ToString();
+		Play.Launch(() => { if (saved != null) PlayerPrefs.SetString("DateTimeAffer", saved); });
+		Play.Wait(0.1f);
+		Assert.Equal(fetched, PlayerPrefs.HasKey("app_version"));
+		Assert.Equal(fetched, PlayerPrefs.GetString("DateTimeAffer") != saved);
+		Assert.True(AdMobAndroid.BannerCreated);
+		Assert.NotNull(Play.Get<PubNotification>("API"));
+	}
+
+	[Fact]
+	public void Launch_FailedFetchStillStartsAds()
+	{
+		Play.Launch(null, "file:///no/such/settings.xml");
+		Play.Wait(0.1f);
+		Assert.False(PlayerPrefs.HasKey("app_version"));
+		Assert.Equal("YOUR_ADMOB_BANNER_ID", AdMobAndroid.BannerAdUnitId);
+		Assert.NotNull(Play.Get<PubNotification>("API"));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void HomeTabs_ToggleAndExcludeEachOther()
+	{
+		Play.Launch(() => PlayerPrefs.SetInt("coin", 120));
+		Play.Tap("BtnQuest");
+		Assert.True(Play.Active("PanelQuest") && Play.Active("CoinBg"));
+		Assert.Equal("120", Play.Text("TxtCoinBg"));
+		Play.Tap("BtnUpgrade");
+		Assert.False(Play.Active("PanelQuest"));
+		Assert.True(Play.Active("PanelUpgrade"));
+		Assert.Equal("upgrade_on", Play.Get<Image>("BtnUpgrade").sprite.name);
+		Assert.Equal("quest_off", Play.Get<Image>("BtnQuest").sprite.name);
+		Play.Tap("BtnMaplv");
+		Assert.False(Play.Active("PanelUpgrade"));
+		Assert.True(Play.Active("PanelMaplv"));
+		Play.Tap("BtnMaplv");
+		Assert.False(Play.Active("PanelMaplv") || Play.Active("CoinBg"));
+		Assert.Equal("maplv_off", Play.Get<Image>("BtnMaplv").sprite.name);
+		Assert.True(Play.Active("PanelHome"));
+	}
+
+	// Issue 4, mend 5: the map tab shows the coin counter, as the other two tabs do.
+	[Fact]
+	public void MapTab_ShowsCoinCounter()
+	{
+		Play.Launch(() => PlayerPrefs.SetInt("coin", 75));
+		Play.Tap("BtnMaplv");
+		Assert.True(Play.Active("CoinBg"));
+		Assert.Equal("75", Play.Text("TxtCoinBg"));
+	}
+
+	[Fact]
+	public void Setting_MutesThenUnmutes()
+	{
+		Play.Launch();
+		Play.Tap("BtnSetting");
+		Assert.Equal(1, PlayerPrefs.GetInt("sound"));
+		Assert.Equal("sound_off", Play.Get<Image>("BtnSetting").sprite.name);
+		Assert.False(Music.isPlaying);
+		Play.Tap("BtnSetting");
+		Assert.Equal(0, PlayerPrefs.GetInt("sound"));
+		Assert.Equal("sound_on", Play.Get<Image>("BtnSetting").sprite.name);
+		Assert.True(Music.isPlaying);
+	}
+
+	[Fact]
+	public void RateOpensStore_ShareLogsInOnceThenShares()
+	{
+		Play.Launch();
+		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.example.runnergame", Play.Printed("tap BtnRate"));
+		string first = Play.Printed("tap BtnShare");
+		Assert.Contains("logged in", first);
+		Assert.Contains("Facebook share: https://play.google.com/store/apps/details?id=com.example.runnergame", first);
+		string second = Play.Printed("tap BtnShare");
+		Assert.DoesNotContain("logged in", second);
+		Assert.Contains("Facebook share:", second);
+	}
+
+	[Fact]
+	public void ShareImage_WritesPngAndStartsShareIntent()
+	{
+		Play.Launch();
+		string file = Application.persistentDataPath + "/myScreenShot.png";
+		File.Delete(file);
+		Play.Tap("BtnShareImage");
+		Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, File.ReadAllBytes(file).Take(8));
+		AndroidJavaObject intent = AndroidJavaObject.LastStarted;
+		Assert.Equal("android.intent.action.SEND", intent.Action);
+		Assert.Equal("image/*", intent.MimeType);
+		Assert.Contains(file, intent.Extras["android.intent.extra.STREAM"].ToString());
+		Play.NoErrors();
+	}
+
+	// Nothing in the game calls ShowUserInfor; FbAvatar and FbName are the home screen's places for them.
+	[Fact]
+	public void UserInfo_ShowsNameAndAvatarOnceLoggedIn()
+	{
+		Play.Launch();
+		Play.Tap("BtnShare");
+		FacebookController.Instance.ShowUserInfor(Play.Get<Image>("FbAvatar"), Play.Get<Text>("FbName"));
+		Assert.Equal(FB.UserName, Play.Text("FbName"));
+		Assert.Equal(300, Play.Get<Image>("FbAvatar").sprite.texture.width);
+	}
+
+	[Fact]
+	public void AdMob_BannerHiddenInRunAndInterstitialShownOnceReady()
+	{
+		Play.Launch();
+		Play.Tap("BtnMaplv");
+		Play.Tap("Lv1");
+		Assert.False(AdMobAndroid.BannerVisible);
+		Play.Tap("BtnPause");
+		Assert.True(AdMobAndroid.BannerVisible);
+		Assert.Equal("ca-app-pub-0000000000000000/2222222222", AdMobAndroid.LastInterstitialAdUnitId);
+		Assert.Equal(0, AdMobAndroid.DisplayCount);   // none was ready: only requested
+		Play.Tap("BtnContinue");
+		Play.Tap("BtnPause");
+		Assert.Equal(1, AdMobAndroid.DisplayCount);
+		Assert.True(AdMobAndroid.isInterstitalReady());   // the next one requested
+	}
+
+	[Fact]
+	public void Chartboost_ServesAdsWhenAdsTypeIs2()
+	{
+		Play.Launch(() =>
+		{
+			PlayerPrefs.SetString("DateTimeAffer", DateTime.Now.ToString());
+			PlayerPrefs.SetString("ads_type", "2");
+		});
+		Play.Wait(0.1f);
+		Assert.False(AdMobAndroid.BannerCreated);
+		Assert.NotNull(Play.Get<QcChartBoots>("API"));
+		Play.Tap("BtnMaplv");
+		Play.Tap("Lv1");
+		Play.Tap("BtnPause");
+		Assert.Equal(1, QcChartBoots.Ins.ShowCount);
+		Assert.Equal(0, AdMobAndroid.RequestCount);
+	}
+
+	[Fact]
+	public void Sound_EffectsReuseIdleSourcesAndAddOneWhenAllBusy()
+	{
+		Play.Launch();
+		var sound = SoundManagerController.Instance;
+		for (int i = 0; i < 4; i++) Play.Tap("BtnQuest");
+		Assert.Equal(4, sound.AudioSources.Count);
+		Assert.All(sound.AudioSources, s => Assert.True(s.isPlaying && s.clip == sound.click));
+		Play.Wait(0.6f);
+		Play.Tap("BtnMaplv");
+		Play.Tap("Lv1");
+		Assert.Equal(4, sound.AudioSources.Count);
+		Assert.Equal(new[] { "click", "chonboss" }, sound.AudioSources.Where(s => s.isPlaying).Select(s => s.clip.name));
+	}
+
+	[Fact]
+	public void Sound_NoEffectsWhileMuted()
+	{
+		Play.Launch(() => PlayerPrefs.SetInt("sound", 1));
+		Play.Tap("BtnQuest");
+		Play.Tap("BtnMaplv");
+		Play.Tap("Lv1");
+		Play.Tap("BtnJump");
+		Assert.DoesNotContain(SoundManagerController.Instance.AudioSources, s => s.isPlaying);
+		Assert.False(Music.isPlaying);
+	}
+}
