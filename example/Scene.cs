@@ -331,7 +331,8 @@ public static class Scene
 		// Bosses and their attacks (pools "enemy", "poolboss", "Effect")
 		GameObject Bomb(string name)
 		{
-			GameObject go = Area(name, "bboom", 1, 1);
+			// Big enough, grown to scale 4 at launch, to reach a player standing on the ground.
+			GameObject go = Area(name, "bboom", 2, 2);
 			Body(go, 0);
 			return go;
 		}
@@ -366,7 +367,7 @@ public static class Scene
 		matatabi.movevithu = "movevithu"; matatabi.die = "die"; matatabi.Stand = "stand";
 		matatabi.skill1 = "skill1"; matatabi.skill2 = "skill2"; matatabi.skill3 = "skill3"; matatabi.bomvithu = "bomvithu";
 		matatabi.EffectDanhthuong = Effect("MatatabiSlash", -1);
-		matatabi.EffectPhunLua = Area("MatatabiFlame", "luamatatabi", 6, 2);
+		matatabi.EffectPhunLua = Area("MatatabiFlame", "luamatatabi", 6, 5); // from the mouth down to the ground
 		matatabi.EffectToaLinhHon = Effect("MatatabiSummon", -1);
 		GameObject linhHon = Area("LinhHon", "linhhon", 1, 1, LinhHonLayer);
 		linhHon.AddComponent<Animator>();
@@ -381,16 +382,17 @@ public static class Scene
 		ishobu.skill1 = "skill1"; ishobu.skill2 = "skill2"; ishobu.skill3 = "skill3"; ishobu.bomvithu = "bomvithu";
 		ishobu.EffectDanhthuong = Effect("IshobuSlash", -1);
 		ishobu.wariningn = Effect("IshobuWarning", -1);
+		// The splashes land on Ground0 and are gone 2 s later (nothing else removes them).
 		ishobu.waterbomb = Area("IshobuWaterbomb", "bboom", 1, 2);
-		ishobu.waterbomb.AddComponent<EffectAnchorBottom>();
+		ishobu.waterbomb.AddComponent<ShukakuEffect1>();
 		ishobu.waterbomb2 = Area("IshobuWaterbomb2", "bboom", 1.5f, 2);
-		ishobu.waterbomb2.AddComponent<EffectAnchorBottom>();
+		ishobu.waterbomb2.AddComponent<ShukakuEffect1>();
 
 		var songoku = BossPrefab<Songoku>("Songoku", 4);
 		songoku.speed = 1;
 		songoku.movevithu = "movevithu"; songoku.jump = "jump"; songoku.die = "die"; songoku.Stand = "stand";
 		songoku.skill1 = "skill1"; songoku.skill2 = "skill2"; songoku.skill3 = "skill3"; songoku.bomvithu = "bomvithu";
-		songoku.EffectDanhthuong = Effect("SongokuSlash", -1);
+		songoku.EffectDanhthuong = Area("SongokuSlash", "bsk1", 1.5f, 2); // the strike's area: Songoku's script deals no damage itself
 		GameObject fireball = Area("SongokuFireball", "bsk1", 0.8f, 0.8f);
 		Body(fireball, 1);
 		fireball.AddComponent<BanLua>().EffeceNo = effectNo;
@@ -743,7 +745,7 @@ public static class Scene
 		mbp.skillda = "skillda"; mbp.skilldamdat = "damdat"; mbp.skillphanthan = "phanthan";
 		mbp.stand = "stand"; mbp.skillluot = "skill luot";
 		mbp.speedmove = 6;
-		mbp._jump = 1800;
+		mbp._jump = 1000; // a double jump stays within the camera's view
 		mbp.manaBoss = 0.3f;
 		mbp.speedcamera = 3;
 		mbp.GroundCheck = bossGroundCheck.transform;

@@ -1,7 +1,7 @@
 // Stand-in for Unity's 2D physics (Collider2D, BoxCollider2D, Rigidbody2D, Physics2D, RaycastHit2D,
-// Collision2D): a stand-in with boxes only. Bodies fall under gravity and stand on solid colliders that
-// have no body; overlaps send trigger and collision messages; queries test boxes against circles,
-// boxes and rays.
+// Collision2D): a stand-in with boxes only. Bodies fall under gravity and stand, with friction, on solid
+// colliders that have no body; overlaps send trigger and collision messages; queries test boxes against
+// circles, boxes and rays.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -66,6 +66,7 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		public const float Gravity = -9.81f;
+		const float Friction = 0.4f;
 		static HashSet<(int, int)> contacts = new HashSet<(int, int)>();
 
 		internal static void Clear() => contacts.Clear();
@@ -148,18 +149,20 @@ namespace UnityEngine
 			float ox = Math.Min(a.max.x, b.max.x) - Math.Max(a.min.x, b.min.x);
 			float oy = Math.Min(a.max.y, b.max.y) - Math.Max(a.min.y, b.min.y);
 			if (ox <= 0 || oy <= 0) return;
+			// Friction of Unity's default material (0.4): the contact slows the sliding speed by 0.4
+			// times the speed it stops along the normal, so a body that lands comes to rest.
 			Vector2 v = body.velocity;
 			if (oy <= ox)
 			{
 				float dir = a.center.y >= b.center.y ? 1 : -1;
 				body.transform.position += new Vector3(0, oy * dir, 0);
-				if (v.y * dir < 0) v.y = 0;
+				if (v.y * dir < 0) { v.x = Mathf.MoveTowards(v.x, 0, Friction * Math.Abs(v.y)); v.y = 0; }
 			}
 			else
 			{
 				float dir = a.center.x >= b.center.x ? 1 : -1;
 				body.transform.position += new Vector3(ox * dir, 0, 0);
-				if (v.x * dir < 0) v.x = 0;
+				if (v.x * dir < 0) { v.y = Mathf.MoveTowards(v.y, 0, Friction * Math.Abs(v.x)); v.x = 0; }
 			}
 			body.velocity = v;
 		}
