@@ -99,6 +99,7 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(3) };
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		volatile bool done;
+		Task fetch;
 		string _error, _text = "";
 
 		public WWW(string url)
@@ -111,7 +112,7 @@ namespace UnityEngine
 				try { Finish(File.ReadAllText(uri.LocalPath), null); }
 				catch (Exception e) { Finish(null, e.Message); }
 			}
-			else if (uri.Scheme == "http" || uri.Scheme == "https") Task.Run(() => Fetch(uri));
+			else if (uri.Scheme == "http" || uri.Scheme == "https") fetch = Task.Run(() => Fetch(uri));
 			else Finish(null, "Unsupported protocol: " + uri.Scheme);
 		}
 
@@ -139,7 +140,12 @@ namespace UnityEngine
 		public bool isDone => done;
 		public string error => done ? _error : null;
 		public string text => done ? _text : "";
-		public override bool keepWaiting => !done;
+		/// <summary>A coroutine waiting on the request resumes at its first check once the request
+		/// ends, so frames stay the same from run to run.</summary>
+		public override bool keepWaiting
+		{
+			get { fetch?.Wait(); return !done; }
+		}
 
 		public void Dispose()
 		{
