@@ -50,7 +50,7 @@ public class ServicesTests
 		string saved = daysAgo == null ? null : DateTime.Now.AddDays(-daysAgo.Value).ToString();
 		Play.Launch(() => { if (saved != null) PlayerPrefs.SetString("DateTimeAffer", saved); });
 		Play.Wait(0.1f);
-		Assert.Equal(fetched, PlayerPrefs.HasKey("app_version"));
+		Assert.Equal(fetched, PlayerPrefs.GetString("app_version") != "");
 		Assert.Equal(fetched, PlayerPrefs.GetString("DateTimeAffer") != saved);
 		Assert.True(AdMobAndroid.BannerCreated);
 		Assert.NotNull(Play.Get<PubNotification>("API"));
@@ -61,7 +61,7 @@ public class ServicesTests
 	{
 		Play.Launch(null, "file:///no/such/settings.xml");
 		Play.Wait(0.1f);
-		Assert.False(PlayerPrefs.HasKey("app_version"));
+		Assert.False(PlayerPrefs.GetString("app_version") != "");
 		Assert.Equal("YOUR_ADMOB_BANNER_ID", AdMobAndroid.BannerAdUnitId);
 		Assert.NotNull(Play.Get<PubNotification>("API"));
 		Play.NoErrors();

@@ -8,12 +8,7 @@ namespace DG.Tweening
 {
 	public abstract class Tween
 	{
-		public float duration { get; protected set; }
-		public float elapsed { get; protected set; }
-		/// <summary>True once the end value has been set.</summary>
-		public bool IsComplete { get; protected set; }
-		/// <summary>True once the tween stopped: completed, or its target was destroyed.</summary>
-		public bool IsStopped { get; protected set; }
+		protected float duration, elapsed;
 	}
 
 	public abstract class Tweener : Tween
@@ -43,16 +38,11 @@ namespace DG.Tweening
 		bool Tick()
 		{
 			if (target == null)
-			{
-				IsStopped = true;
 				return false;
-			}
 			elapsed += Time.deltaTime;
 			if (duration <= 0 || elapsed >= duration)
 			{
 				setter(end);
-				IsComplete = true;
-				IsStopped = true;
 				return false;
 			}
 			float t = elapsed / duration;

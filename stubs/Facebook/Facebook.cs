@@ -46,12 +46,8 @@ namespace Facebook.Unity
 
 		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn { get; private set; }
-		/// <summary>Times ActivateApp was called since launch.</summary>
-		public static int ActivateCount { get; private set; }
 		/// <summary>The permissions granted at the last login.</summary>
 		public static List<string> Permissions { get; private set; } = new List<string>();
-		/// <summary>The last link shared, or null.</summary>
-		public static Uri LastSharedLink { get; private set; }
 
 		static FB()
 		{
@@ -64,9 +60,7 @@ namespace Facebook.Unity
 			UserName = DefaultUserName;
 			IsInitialized = false;
 			IsLoggedIn = false;
-			ActivateCount = 0;
 			Permissions = new List<string>();
-			LastSharedLink = null;
 		}
 
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
@@ -76,10 +70,7 @@ namespace Facebook.Unity
 			onInitComplete?.Invoke();
 		}
 
-		public static void ActivateApp()
-		{
-			ActivateCount++;
-		}
+		public static void ActivateApp() { }
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
 		{
@@ -96,7 +87,6 @@ namespace Facebook.Unity
 
 		public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
 		{
-			LastSharedLink = contentURL;
 			Debug.Log("Facebook share: " + contentURL);
 			var raw = new Dictionary<string, object> { ["posted"] = true };
 			callback?.Invoke(new StandInResult { RawResult = JsonSerializer.Serialize(raw) });

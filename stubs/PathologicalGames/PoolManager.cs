@@ -31,9 +31,7 @@ namespace PathologicalGames
 			}
 		}
 
-		public int Count => pools.Count;
 		public bool ContainsKey(string key) => pools.TryGetValue(key, out SpawnPool pool) && pool != null;
-		public IEnumerable<string> Keys => pools.Keys;
 
 		internal void Add(string key, SpawnPool pool) => pools[key] = pool;
 
@@ -61,8 +59,7 @@ namespace PathologicalGames
 	{
 		public List<PrefabPool> _perPrefabPoolOptions = new List<PrefabPool>();
 
-		/// <summary>The name this pool registered under in PoolManager.Pools.</summary>
-		public string poolName { get; private set; }
+		string poolName;
 
 		sealed class Entry
 		{
@@ -83,17 +80,6 @@ namespace PathologicalGames
 		{
 			if (poolName != null)
 				PoolManager.Pools.Remove(poolName, this);
-		}
-
-		/// <summary>Every live instance this pool made, spawned or despawned.</summary>
-		public IEnumerable<Transform> Instances
-		{
-			get
-			{
-				Prune();
-				foreach (Entry e in entries)
-					yield return e.instance;
-			}
 		}
 
 		/// <summary>The live instances that are currently spawned (active).</summary>
@@ -191,13 +177,6 @@ namespace PathologicalGames
 		{
 			foreach (Transform inst in Spawned)
 				Despawn(inst);
-		}
-
-		/// <summary>Whether the transform is an instance made by this pool and currently spawned.</summary>
-		public bool IsSpawned(Transform instance)
-		{
-			Entry entry = Find(instance);
-			return entry != null && entry.instance.gameObject.activeSelf;
 		}
 
 		Entry Find(Transform instance)

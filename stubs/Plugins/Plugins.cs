@@ -6,7 +6,7 @@ using System;
 using UnityEngine;
 using UnityEngine.Events;
 
-/// <summary>EasyTouch Controls button. A host presses it with Press() and releases it with Release().</summary>
+/// <summary>EasyTouch Controls button: a host's touch invokes onDown, then onUp.</summary>
 public class ETCButton : MonoBehaviour
 {
 	[Serializable] public class OnDownHandler : UnityEvent { }
@@ -16,34 +16,6 @@ public class ETCButton : MonoBehaviour
 	public OnUPHandler onUp = new OnUPHandler();
 	public Sprite normalSprite;
 	public Sprite pressedSprite;
-
-	/// <summary>True between Press and Release.</summary>
-	public bool isPressed { get; private set; }
-
-	/// <summary>A finger goes down on the button: onDown runs (only while the button is active and enabled).</summary>
-	public void Press()
-	{
-		if (!CanBePressed())
-			return;
-		isPressed = true;
-		onDown.Invoke();
-	}
-
-	/// <summary>The finger lifts: onUp runs if the button was pressed.</summary>
-	public void Release()
-	{
-		if (!isPressed)
-			return;
-		isPressed = false;
-		onUp.Invoke();
-	}
-
-	bool CanBePressed() => this != null && enabled && gameObject.activeInHierarchy;
-
-	void OnDisable()
-	{
-		isPressed = false;
-	}
 }
 
 public enum AdMobAndroidAd
@@ -72,8 +44,6 @@ public static class AdMobAndroid
 	public static bool BannerCreated { get; private set; }
 	public static bool BannerVisible { get; private set; }
 	public static string BannerAdUnitId { get; private set; }
-	public static AdMobAndroidAd BannerType { get; private set; }
-	public static AdMobAdPlacement BannerPlacement { get; private set; }
 	public static bool InterstitialReady { get; private set; }
 	/// <summary>The ad unit id of the last interstitial request, or null.</summary>
 	public static string LastInterstitialAdUnitId { get; private set; }
@@ -87,8 +57,6 @@ public static class AdMobAndroid
 			BannerCreated = false;
 			BannerVisible = false;
 			BannerAdUnitId = null;
-			BannerType = default;
-			BannerPlacement = default;
 			InterstitialReady = false;
 			LastInterstitialAdUnitId = null;
 			RequestCount = 0;
@@ -101,8 +69,6 @@ public static class AdMobAndroid
 		BannerCreated = true;
 		BannerVisible = true;
 		BannerAdUnitId = adUnitId;
-		BannerType = type;
-		BannerPlacement = placement;
 		Debug.Log("AdMob: banner created " + adUnitId);
 	}
 
@@ -147,7 +113,6 @@ public class QcChartBoots : MonoBehaviour
 
 	/// <summary>True while an interstitial is cached and not yet shown.</summary>
 	public bool InterstitialCached { get; private set; }
-	public int CacheCount { get; private set; }
 	public int ShowCount { get; private set; }
 
 	static QcChartBoots()
@@ -162,7 +127,6 @@ public class QcChartBoots : MonoBehaviour
 
 	public void getCacheInterstitial()
 	{
-		CacheCount++;
 		InterstitialCached = true;
 		Debug.Log("Chartboost: interstitial cached");
 	}

@@ -31,13 +31,6 @@ namespace Spine.Unity
 		[NonSerialized] public Skeleton skeleton = new Skeleton();
 
 		public Skeleton Skeleton => skeleton;
-
-		// Each renderer builds its own skeleton when it wakes (as spine-unity's Initialize does),
-		// so a clone made by Instantiate never shares its skeleton with the original.
-		void Awake()
-		{
-			skeleton = new Skeleton { FlipX = skeleton != null && skeleton.FlipX };
-		}
 	}
 
 	public class SkeletonAnimation : SkeletonRenderer

@@ -31,15 +31,12 @@ namespace UnityEngine
 
 		/// <summary>The last intent passed to startActivity since launch, or null.</summary>
 		public static AndroidJavaObject LastStarted { get; private set; }
-		/// <summary>Every intent passed to startActivity since launch, in order.</summary>
-		public static readonly List<AndroidJavaObject> Started = new List<AndroidJavaObject>();
 
 		static AndroidJavaObject()
 		{
 			Engine.Resetting += () =>
 			{
 				LastStarted = null;
-				Started.Clear();
 				activity = null;
 			};
 		}
@@ -47,7 +44,6 @@ namespace UnityEngine
 		public string ClassName { get; }
 		/// <summary>The calls made on this object, e.g. "setType(image/*)", "static fromFile(java.io.File /x.png)".</summary>
 		public readonly List<string> Calls = new List<string>();
-		public bool Disposed { get; private set; }
 
 		// An intent's action, MIME type and extras (null for other classes).
 		public string Action { get; private set; }
@@ -102,10 +98,7 @@ namespace UnityEngine
 			throw new InvalidOperationException("Android stand-in: no static field " + fieldName + " on " + ClassName);
 		}
 
-		public void Dispose()
-		{
-			Disposed = true;
-		}
+		public void Dispose() { }
 
 		object Invoke(string methodName, object[] args)
 		{
@@ -146,7 +139,6 @@ namespace UnityEngine
 				if (methodName == "startActivity" && args.Length == 1 && args[0] is AndroidJavaObject intent && intent.ClassName == IntentClass)
 				{
 					LastStarted = intent;
-					Started.Add(intent);
 					Debug.Log("Android startActivity: " + intent);
 					return null;
 				}

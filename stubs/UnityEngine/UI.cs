@@ -1,7 +1,7 @@
 // Stand-in for Unity's UI system (UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events):
 // events, the drag and click interfaces, images, texts, buttons, scroll rects and grid layouts.
-// A stand-in, not Unity: nothing is laid out or drawn; the host presses buttons and drags by calling
-// the handlers (Button.OnPointerClick, the IDragHandler family) with a PointerEventData.
+// A stand-in, not Unity: nothing is laid out or drawn; the host clicks by invoking onClick and drags by
+// calling the IDragHandler family with a PointerEventData.
 using System;
 using System.Collections.Generic;
 
@@ -50,7 +50,6 @@ namespace UnityEngine.EventSystems
 	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
 	public class BaseEventData { }
 
@@ -60,10 +59,7 @@ namespace UnityEngine.EventSystems
 		public Vector2 delta { get; set; }
 	}
 
-	public abstract class UIBehaviour : MonoBehaviour
-	{
-		public virtual bool IsActive() => enabled && gameObject != null && gameObject.activeInHierarchy;
-	}
+	public abstract class UIBehaviour : MonoBehaviour { }
 }
 
 namespace UnityEngine.UI
@@ -102,22 +98,13 @@ namespace UnityEngine.UI
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable { get; set; } = true;
-		public virtual bool IsInteractable() => interactable;
 	}
 
-	public class Button : Selectable, IPointerClickHandler
+	public class Button : Selectable
 	{
 		public class ButtonClickedEvent : UnityEvent { }
 
-		ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-		public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
-
-		/// <summary>A click: invokes onClick only when the button is active and interactable, as in Unity.</summary>
-		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (IsActive() && IsInteractable()) m_OnClick.Invoke();
-		}
+		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 	}
 
 	/// <summary>Keeps its settings; horizontalNormalizedPosition is a plain value, unclamped as Unity's setter is during drags.</summary>
