@@ -135,7 +135,6 @@ namespace UnityEngine
 		public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
 		public T GetComponent<T>() => _gameObject.GetComponent<T>();
 		public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-		public T GetComponentInChildren<T>() => _gameObject.GetComponentInChildren<T>();
 		public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
 	}
 
@@ -230,19 +229,6 @@ namespace UnityEngine
 		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
-		public T GetComponentInChildren<T>()
-		{
-			if (!activeInHierarchy) return default;
-			T mine = GetComponent<T>();
-			if (mine != null) return mine;
-			foreach (Transform child in _transform._children)
-			{
-				T found = child.gameObject.GetComponentInChildren<T>();
-				if (found != null) return found;
-			}
-			return default;
-		}
-
 		/// <summary>The first active object with that name.</summary>
 		public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => !o.destroyed && o.name == name && o.activeInHierarchy);
 	}
@@ -271,7 +257,6 @@ namespace UnityEngine
 		public Transform parent { get => _parent; set => SetParent(value); }
 		public int childCount => _children.Count;
 		public Transform GetChild(int index) => _children[index];
-		public Transform Find(string name) => _children.FirstOrDefault(c => c.gameObject.name == name);
 		public IEnumerator GetEnumerator() => _children.ToList().GetEnumerator();
 
 		/// <summary>Moves in the object's own space, turned by its z angle.</summary>
