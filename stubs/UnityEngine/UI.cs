@@ -1,5 +1,5 @@
 // Stand-in for Unity's UI system (UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events):
-// events, the drag and click interfaces, images, texts, buttons, scroll rects and grid layouts.
+// events, the drag interfaces, images, texts, buttons, scroll rects and grid layouts.
 // A stand-in, not Unity: nothing is laid out or drawn; the host clicks by invoking onClick and drags by
 // calling the IDragHandler family with a PointerEventData.
 using System;
