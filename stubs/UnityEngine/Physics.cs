@@ -77,8 +77,10 @@ namespace UnityEngine
 			contacts.RemoveWhere(k => ids.Contains(k.Item1) || ids.Contains(k.Item2));
 		}
 
-		static List<Collider2D> Colliders() => Engine.AllObjects.Where(o => o.activeInHierarchy)
-			.SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+		static List<GameObject> Active() => Engine.AllObjects.Where(o => o.activeInHierarchy).ToList();
+
+		static List<Collider2D> Colliders(List<GameObject> active) =>
+			active.SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
 
 		static Rigidbody2D BodyOf(Collider2D c)
 		{
@@ -96,8 +98,9 @@ namespace UnityEngine
 		/// <summary>One fixed step: integrate bodies, push them out of static solids, then send the enter messages.</summary>
 		internal static void Step(float dt)
 		{
-			List<Collider2D> all = Colliders();
-			var bodies = Engine.AllObjects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Rigidbody2D>()).Where(b => b != null).ToList();
+			List<GameObject> active = Active();
+			List<Collider2D> all = Colliders(active);
+			var bodies = active.Select(o => o.GetComponent<Rigidbody2D>()).Where(b => b != null).ToList();
 			List<Collider2D> statics = all.Where(c => !c.isTrigger && BodyOf(c) == null).ToList();
 			foreach (Rigidbody2D body in bodies)
 			{
@@ -167,7 +170,7 @@ namespace UnityEngine
 			body.velocity = v;
 		}
 
-		static IEnumerable<Collider2D> OnLayers(int layerMask) => Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0);
+		static IEnumerable<Collider2D> OnLayers(int layerMask) => Colliders(Active()).Where(c => (layerMask & (1 << c.gameObject.layer)) != 0);
 
 		static bool CircleHits(Bounds b, Vector2 c, float r)
 		{
