@@ -108,6 +108,7 @@ public static class Host
 		if (go.GetComponent<Image>() is Image i) s += " fill=" + i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) + " sprite=" + (i.sprite != null ? i.sprite.name : "none") + " color=" + i.color;
 		if (go.GetComponent<SpriteRenderer>() is SpriteRenderer r) s += " color=" + r.color;
 		if (go.GetComponent<Button>() is Button b) s += " interactable=" + b.interactable;
+		if (go.GetComponent<ScrollRect>() is ScrollRect sr) s += " scroll=" + sr.horizontalNormalizedPosition.ToString("0.##", CultureInfo.InvariantCulture);
 		Vector3 p = go.transform.position;
 		return s + string.Format(CultureInfo.InvariantCulture, " position=({0:0.##}, {1:0.##})", p.x, p.y);
 	}

@@ -179,7 +179,8 @@ public static class Scene
 
 		// API: remote settings, ads and notifications; Facebook
 		var api = apiGo.AddComponent<API>();
-		api.url = "file://" + Path.Combine(AppContext.BaseDirectory, "settings", "api.xml");
+		string settings = "file://" + Path.Combine(AppContext.BaseDirectory, "settings", "api.xml");
+		api.url = settings;
 		var fb = apiGo.AddComponent<FacebookController>();
 		fb.appLink = "https://play.google.com/store/apps/details?id=com.example.runnergame";
 
@@ -647,6 +648,7 @@ public static class Scene
 		upgradeBoss.LockSkillSprite = Spr("lock");
 		upgradeBoss.BuyButton = btnBuy;
 		upgradeBoss.ImageSmartBanner = smartBanner.gameObject;
+		upgradeBoss.checkUrl = settings;
 
 		// ---- Boss mode (inactive until a run is won) ----
 

@@ -28,6 +28,7 @@ public class UpgradeBoss : MonoBehaviour {
 	public ButtonSkill SkillBuy;
 	public int giaSkill = 200;
 	public GameObject ImageSmartBanner;
+	public string checkUrl = "http://google.com";
 	// Use this for initialization
 	void Awake(){
 		Instance = this;
@@ -80,7 +81,7 @@ public class UpgradeBoss : MonoBehaviour {
 	}
 
 	private IEnumerator checkInternetConnection (Action<bool> action){
-		WWW www = new WWW ("http://google.com");
+		WWW www = new WWW (checkUrl);
 		yield return www;
 		if (www.error != null) {
 			action (false);

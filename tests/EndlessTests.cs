@@ -477,14 +477,22 @@ public class EndlessTests
 		Assert.False(Play.Get<Button>("BtnGiamHcUntill").interactable);
 	}
 
-	// Health max is read when the player wakes, at launch: the next run after a restart has it.
+	// Health max is read when the player wakes, at launch: the next launch, with the save kept, has it,
+	// and does not download the settings again.
 	[Fact]
-	public void HealthUpgrade_RaisesMaxInNextRun()
+	public void HealthUpgrade_RaisesMaxAfterRelaunchWithSaveKept()
 	{
 		Play.Launch(() => PlayerPrefs.SetInt("coin", 300));
+		Play.Wait(0.1f);
 		Buy("AddMau");
-		float max = PlayerPrefs.GetFloat("upgrade_mau_max");
-		Run(1, () => PlayerPrefs.SetFloat("upgrade_mau_max", max));
+		string fetched = DateTime.Now.AddDays(-2).ToString();
+		PlayerPrefs.SetString("DateTimeAffer", fetched);
+		Host.Launch();
+		Assert.DoesNotContain("thay doi data", Play.Printed("wait 0.1"));
+		Assert.Equal(fetched, PlayerPrefs.GetString("DateTimeAffer"));
+		Assert.True(AdMobAndroid.BannerCreated);
+		Play.Tap("BtnMaplv");
+		Play.Tap("Lv1");
 		Play.Put(8, -6, -1);
 		Play.Wait(0.05f);
 		Assert.Equal(1f, Player._mau, 3);

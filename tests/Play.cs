@@ -11,8 +11,12 @@ using Xunit;
 /// <summary>Plays the game through the host, as a player does.</summary>
 static class Play
 {
-	/// <summary>A fresh launch; savedGame sets the prefs a saved game holds.</summary>
-	public static void Launch(Action savedGame = null) => Host.Launch(savedGame);
+	/// <summary>A fresh launch from an empty save; savedGame sets the prefs a saved game holds.</summary>
+	public static void Launch(Action savedGame = null)
+	{
+		PlayerPrefs.DeleteAll();
+		Host.Launch(savedGame);
+	}
 
 	/// <summary>A touch that must reach its target.</summary>
 	public static void Tap(string name) => Assert.Equal("", Host.Do("tap " + name));
@@ -25,13 +29,14 @@ static class Play
 	public static bool Active(string name) => Find(name).activeInHierarchy;
 	public static void NoErrors() => Assert.Empty(Engine.Errors);
 
-	/// <summary>A fresh launch whose remote settings come from settingsUrl (API.Start reads it as the scene wakes).</summary>
-	public static void Launch(Action savedGame, string settingsUrl)
+	/// <summary>A fresh launch from an empty save whose built scene is changed before it wakes.</summary>
+	public static void Launch(Action savedGame, Action built)
 	{
+		PlayerPrefs.DeleteAll();
 		Engine.Reset();
 		savedGame?.Invoke();
 		Scene.Build();
-		Scene.Find("API").GetComponent<API>().url = settingsUrl;
+		built();
 		Scene.Activate();
 		Engine.Step();
 	}

@@ -24,7 +24,7 @@ public class ServicesTests
 		Assert.Equal("ca-app-pub-0000000000000000/1111111111", AdMobAndroid.BannerAdUnitId);
 		Assert.True(AdMobAndroid.BannerVisible);
 		Assert.NotNull(Play.Get<PubNotification>("API"));
-		Assert.True(Play.Active("PanelHome"));   // ImageSmartBanner hides when UpgradeBoss's check of google.com fails
+		Assert.True(Play.Active("PanelHome") && Play.Active("ImageSmartBanner"));
 		Assert.False(Play.Active("Easytouch"));
 		Play.NoErrors();
 	}
@@ -40,15 +40,14 @@ public class ServicesTests
 		Assert.Equal(icon, Play.Get<Image>("BtnSetting").sprite.name);
 	}
 
-	// Remote settings are fetched on a first launch (null) and when the last fetch is over 3 days old.
+	// Remote settings are fetched when the last fetch is over 3 days old (a first launch: the launch test).
 	[Theory]
-	[InlineData(null, true)]
 	[InlineData(4, true)]
 	[InlineData(3, false)]
-	public void Launch_FetchesSettingsWhenAbsentOrOverThreeDaysOld(int? daysAgo, bool fetched)
+	public void Launch_FetchesSettingsWhenOverThreeDaysOld(int daysAgo, bool fetched)
 	{
-		string saved = daysAgo == null ? null : DateTime.Now.AddDays(-daysAgo.Value).ToString();
-		Play.Launch(() => { if (saved != null) PlayerPrefs.SetString("DateTimeAffer", saved); });
+		string saved = DateTime.Now.AddDays(-daysAgo).ToString();
+		Play.Launch(() => PlayerPrefs.SetString("DateTimeAffer", saved));
 		Play.Wait(0.1f);
 		Assert.Equal(fetched, PlayerPrefs.GetString("app_version") != "");
 		Assert.Equal(fetched, PlayerPrefs.GetString("DateTimeAffer") != saved);
@@ -57,9 +56,17 @@ public class ServicesTests
 	}
 
 	[Fact]
+	public void Launch_OfflineCheckHidesSmartBanner()
+	{
+		Play.Launch(null, () => Play.Get<UpgradeBoss>("UpgradeBoss").checkUrl = "file:///no/such/page");
+		Play.Wait(0.1f);
+		Assert.False(Play.Active("ImageSmartBanner"));
+	}
+
+	[Fact]
 	public void Launch_FailedFetchStillStartsAds()
 	{
-		Play.Launch(null, "file:///no/such/settings.xml");
+		Play.Launch(null, () => Play.Get<API>("API").url = "file:///no/such/settings.xml");
 		Play.Wait(0.1f);
 		Assert.False(PlayerPrefs.GetString("app_version") != "");
 		Assert.Equal("YOUR_ADMOB_BANNER_ID", AdMobAndroid.BannerAdUnitId);

@@ -1,9 +1,10 @@
 // Stand-in for the rest of the Unity engine the game's scripts touch: PlayerPrefs, Debug, Application,
 // Screen, Resources, WWW, the script attributes, textures and PNG encoding, sprites, materials, the
-// animator, audio, the camera, sprite renderers and gizmos. A stand-in, not Unity: state lives in
-// memory, nothing is drawn or heard, and the host can read what was played and shown.
+// animator, audio, the camera, sprite renderers and gizmos. A stand-in, not Unity: the prefs live in a
+// save file, the rest in memory; nothing is drawn or heard, and the host can read what was played and shown.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -11,15 +12,38 @@ using System.Net.Http;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 
 namespace UnityEngine
 {
-	/// <summary>In memory. Each key holds one type; a getter of another type returns its default.</summary>
+	/// <summary>Kept between launches in one save file: written when a value is set, read at each launch.
+	/// Each key holds one type, kept in the file; a getter of another type returns its default.</summary>
 	public static class PlayerPrefs
 	{
 		static readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
-		static PlayerPrefs() { Engine.Resetting += DeleteAll; }
+		static string FilePath => Path.Combine(Application.persistentDataPath, "prefs.xml");
+
+		static PlayerPrefs() { Load(); Engine.Resetting += Load; }
+
+		static void Load()
+		{
+			values.Clear();
+			if (!File.Exists(FilePath)) return;
+			foreach (XElement e in XElement.Load(FilePath).Elements())
+			{
+				string v = e.Value;
+				values[(string)e.Attribute("name")] = e.Name.LocalName == "int" ? int.Parse(v, CultureInfo.InvariantCulture)
+					: e.Name.LocalName == "float" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+			}
+		}
+
+		static void Set(string key, object value)
+		{
+			values[key] = value;
+			new XElement("map", values.Select(p => new XElement(p.Value is int ? "int" : p.Value is float ? "float" : "string",
+				new XAttribute("name", p.Key), Convert.ToString(p.Value, CultureInfo.InvariantCulture)))).Save(FilePath);
+		}
 
 		static T Get<T>(string key, T defaultValue) => values.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
 
@@ -30,12 +54,16 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
 		public static string GetString(string key) => Get(key, "");
 
-		public static void SetInt(string key, int value) => values[key] = value;
-		public static void SetFloat(string key, float value) => values[key] = value;
-		public static void SetString(string key, string value) => values[key] = value ?? "";
+		public static void SetInt(string key, int value) => Set(key, value);
+		public static void SetFloat(string key, float value) => Set(key, value);
+		public static void SetString(string key, string value) => Set(key, value ?? "");
 
-		public static void DeleteAll() => values.Clear();
-		public static void Save() { }
+		/// <summary>Empties the prefs and their file, as a fresh install.</summary>
+		public static void DeleteAll()
+		{
+			values.Clear();
+			File.Delete(FilePath);
+		}
 	}
 
 	public static class Debug
@@ -45,12 +73,12 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		/// <summary>A writable folder in the temp directory, created on first use.</summary>
+		/// <summary>A writable folder per program, runner-data/&lt;entry assembly&gt; in the temp directory, created on first use.</summary>
 		public static string persistentDataPath
 		{
 			get
 			{
-				string path = Path.Combine(Path.GetTempPath(), "runner-data");
+				string path = Path.Combine(Path.GetTempPath(), "runner-data", System.Reflection.Assembly.GetEntryAssembly()?.GetName().Name ?? "game");
 				Directory.CreateDirectory(path);
 				return path;
 			}
