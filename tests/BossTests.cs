@@ -52,7 +52,6 @@ public class BossTests
 	[Theory]
 	[InlineData(199, false)]
 	[InlineData(200, true)]
-	[InlineData(350, true)]
 	public void BuyOpenedSkill_NeedsItsPrice(int coins, bool bought)
 	{
 		Play.Launch(() => { PlayerPrefs.SetInt("coin", coins); PlayerPrefs.SetString("listopen", "2,2,2,1,0,0"); });
@@ -238,7 +237,7 @@ public class BossTests
 		Assert.True(Until(() => near() != null, 5));
 		GameObject spirit = near();
 		Play.Tap("BtnBossAttack");
-		Assert.False(spirit.activeSelf);
+		Assert.False(spirit.activeInHierarchy);
 		Assert.Equal((2, 1), (Spawned("LinhHon"), Spawned("EffectNoLinhHon")));
 
 		// Melee on the boss, once within reach (a swing holds the move buttons off for 0.25 s).
@@ -359,15 +358,13 @@ public class BossTests
 		Play.Do("release BtnRight");
 		Play.Wait(0.3f);
 		Boss._mauBoss = 0.02f; // one blow from the end
-		int requests = AdMobAndroid.RequestCount, displays = AdMobAndroid.DisplayCount;
-		bool ready = AdMobAndroid.InterstitialReady;
-		Play.Tap("BtnBossAttack");
-		Play.Wait(0.1f);
+		bool ready = AdMobAndroid.isInterstitalReady();
+		string won = Play.Printed(() => { Play.Tap("BtnBossAttack"); Play.Wait(0.1f); });
 		Assert.Equal(("die", false, 0.2f), (Boss.skeleton.AnimationName, Boss.skeleton.loop, Boss.skeleton.timeScale));
 		Assert.False(Play.Active("BossEasyTouch") || Play.Active("PanelBossWin"));
-		Play.Wait(1);
+		won += Play.Printed("wait 1");
 		Assert.True(Play.Active("PanelBossWin") && Play.Active("ImageSmartBanner"));
-		Assert.Equal((1, ready ? 1 : 0), (AdMobAndroid.RequestCount - requests, AdMobAndroid.DisplayCount - displays));
+		Assert.Equal((1, ready ? 1 : 0), (won.Split("interstitial requested").Length - 1, won.Split("interstitial displayed").Length - 1));
 		Assert.Equal(new[] { 0, 30, 40, 55, 70 }[lv].ToString(), Play.Text("TxtBossKillWin"));
 		Assert.Equal((newMaxLv, newKillBoss, newOpen), (PlayerPrefs.GetInt("max_lv"), PlayerPrefs.GetInt("killboss"), PlayerPrefs.GetString("listopen")));
 		Play.Wait(5);

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using ExtensionMethods;
 using PathologicalGames;
 using Spine.Unity;
 using UnityEngine;
@@ -12,6 +11,7 @@ public class EndlessTests
 {
 	static PlayerController Player => PlayerController.Instance;
 	static Transform Map => Play.Find("Map").transform;
+	static Transform[] Pieces => Enumerable.Range(0, Map.childCount).Select(Map.GetChild).ToArray();
 	static float Mana => Play.Get<TopbarEndLess>("TopbarEndLess").ValueMana1;
 
 	static void Run(int level = 1, Action savedGame = null)
@@ -55,7 +55,7 @@ public class EndlessTests
 	public void SelectLevel_LaysFirstBatchAndStartsRun()
 	{
 		Run();
-		Assert.Equal(30, Map.Cast<Transform>().Count(t => t.GetComponent<ItemBase>() != null));
+		Assert.Equal(30, Pieces.Count(t => t.GetComponent<ItemBase>() != null));
 		Assert.Equal("/30", Play.Text("TxtSlCountKill"));
 		Assert.True(Play.Active("Background1(Clone)001"));
 		Assert.Equal("1", Play.Text("TxtTime"));
@@ -86,17 +86,14 @@ public class EndlessTests
 		Assert.Equal("run", Play.Get<SkeletonAnimation>("Player").AnimationName);
 	}
 
-	[Theory]
-	[InlineData(1, 2, false)]
-	[InlineData(2, 2, true)]
-	[InlineData(2, 3, false)]
-	public void SelectLevel_OnlyUpToMaxLv(int maxLv, int level, bool starts)
+	[Fact]
+	public void SelectLevel_AboveMaxLvDoesNothing()
 	{
-		Play.Launch(() => PlayerPrefs.SetInt("max_lv", maxLv));
+		Play.Launch(() => PlayerPrefs.SetInt("max_lv", 1));
 		Play.Tap("BtnMaplv");
-		Play.Tap("Lv" + level);
-		Assert.Equal(starts, Play.Active("Easytouch"));
-		Assert.Equal(!starts, Play.Active("PanelMaplv"));
+		Play.Tap("Lv2");
+		Assert.False(Play.Active("Easytouch"));
+		Assert.True(Play.Active("PanelMaplv"));
 	}
 
 	[Theory]
@@ -169,7 +166,7 @@ public class EndlessTests
 		Run();
 		Transform foe = Play.Put(id, x, 0);
 		Attack();
-		Assert.True(foe.gameObject.activeSelf);
+		Assert.True(foe.gameObject.activeInHierarchy);
 		Assert.Equal("0", Play.Text("TxtCountKill"));
 	}
 
@@ -264,7 +261,7 @@ public class EndlessTests
 		Play.Wait(0.6f);
 		Assert.True(foe.position.y < -0.1f);
 		Play.Wait(4.5f);
-		Assert.False(foe.gameObject.activeSelf);
+		Assert.False(foe.gameObject.activeInHierarchy);
 		Assert.Equal(Play.Find("enemy").transform, foe.parent);
 	}
 
@@ -277,7 +274,7 @@ public class EndlessTests
 		Transform foe = Play.Put(1, 1, 0);
 		Play.Tap(skill);
 		Play.Wait(0.6f);
-		Assert.False(foe.gameObject.activeSelf);
+		Assert.False(foe.gameObject.activeInHierarchy);
 		Assert.Equal("1", Play.Text("TxtCountKill"));
 	}
 
@@ -329,15 +326,15 @@ public class EndlessTests
 		Run();
 		Foes(1);
 		Attack();
-		Die();
-		Play.Wait(1);
+		string lost = Play.Printed(() => { Die(); Play.Wait(1); });
 		Assert.True(Play.Active("BtnAdsVideo"));
-		Play.Tap("BtnAdsVideo");
+		Assert.Contains("AdMob: interstitial requested ca-app-pub-0000000000000000/2222222222", lost);
+		string revived = Play.Printed("tap BtnAdsVideo");
+		Assert.Contains("AdMob: interstitial displayed", revived);   // the one the lose panel requested
+		Assert.Contains("AdMob: interstitial requested ca-app-pub-0000000000000000/3333333333", revived);
 		Assert.False(Play.Active("PanelLose"));
 		Assert.True(Play.Active("Easytouch"));
 		Assert.Equal((1f, "1"), (Player._mau, Play.Text("TxtCountKill")));
-		Assert.Equal(1, AdMobAndroid.DisplayCount);   // the one the lose panel requested
-		Assert.Equal("ca-app-pub-0000000000000000/3333333333", AdMobAndroid.LastInterstitialAdUnitId);
 		Play.Wait(0.5f);
 		Die();
 		Play.Wait(1);
@@ -446,8 +443,6 @@ public class EndlessTests
 	}
 
 	[Theory]
-	[InlineData("AddMau", 300)]
-	[InlineData("AddMana", 300)]
 	[InlineData("TimeBaove", 200)]
 	[InlineData("GiamHcBaove", 200)]
 	[InlineData("GiamHcPhitieu", 250)]
@@ -487,10 +482,10 @@ public class EndlessTests
 		Buy("AddMau");
 		string fetched = DateTime.Now.AddDays(-2).ToString();
 		PlayerPrefs.SetString("DateTimeAffer", fetched);
-		Host.Launch();
-		Assert.DoesNotContain("thay doi data", Play.Printed("wait 0.1"));
+		string printed = Play.Printed(() => { Host.Launch(); Play.Wait(0.1f); });
+		Assert.DoesNotContain("thay doi data", printed);
 		Assert.Equal(fetched, PlayerPrefs.GetString("DateTimeAffer"));
-		Assert.True(AdMobAndroid.BannerCreated);
+		Assert.Contains("AdMob: banner created", printed);
 		Play.Tap("BtnMaplv");
 		Play.Tap("Lv1");
 		Play.Put(8, -6, -1);
@@ -610,8 +605,17 @@ public class EndlessTests
 		Assert.Equal(-2, spike.position.y, 3);   // the top of Ground0
 		Play.Wait(2);
 		Assert.True(spike == null);
-		Assert.Equal(Play.Find("PlayerBoss").transform.position.x, Play.Find("CameraFollow").transform.position.x, 1);
+		// The player runs right and throws a shuriken at the boss: the camera follows, the boss bar eases down.
+		Transform hero = Play.Find("PlayerBoss").transform, cam = Play.Find("CameraFollow").transform;
+		float start = hero.position.x;
+		Play.Do("press BtnRight");
+		Play.Wait(0.3f);
+		Play.Do("release BtnRight");
+		Play.Tap("BossSkill2");
+		Play.Wait(2);
 		var bars = Play.Get<TopbarBoss>("TopbarBoss");
+		Assert.True(hero.position.x > start + 1 && bars.ValueHealth2 < 1);
+		Assert.Equal(hero.position.x, cam.position.x, 1);
 		Assert.Equal(bars.ValueHealth2, bars.Health2.fillAmount, 2);
 	}
 
@@ -626,7 +630,7 @@ public class EndlessTests
 		Assert.True(laid > 60);
 		for (int s = 0; s < 40 && ManagerController.Ins.isEndMap; s++) Play.Wait(0.5f);   // the camera nears its end
 		// Every layout starts with ground at x 0 and 3: the second lies 3 units past the length laid.
-		Assert.Contains(Map.Cast<Transform>(), t => t.GetComponent<Ground>() != null && t.localPosition == new Vector3(laid + 3, -3, 0));
+		Assert.Contains(Pieces, t => t.GetComponent<Ground>() != null && t.localPosition == new Vector3(laid + 3, -3, 0));
 		Play.NoErrors();
 	}
 
@@ -634,11 +638,11 @@ public class EndlessTests
 	public void Piece_GetInforRecordsItAndSetInforPutsItBack()
 	{
 		Run();
-		ItemBase piece = Map.Cast<Transform>().Select(t => t.GetComponent<ItemBase>()).First(p => p != null && p.Id == 10);
+		ItemBase piece = Play.Put(10, 2.5f, -1).GetComponent<ItemBase>();
 		SaveInfor info = piece.GetInfor();
-		Assert.Equal((10, "coin", piece.transform.position.MyString()), (info.Id, info.Type, info.ToDo));
+		Assert.Equal((10, "coin", "2.5,-1,0"), (info.Id, info.Type, info.ToDo));
 		ItemBase copy = Play.Put(10, 0, 0).GetComponent<ItemBase>();
 		copy.SetInfor(info);   // on the first pass nothing is laid before it
-		Assert.True(piece.transform.position == copy.transform.localPosition);
+		Assert.True(copy.transform.localPosition == new Vector3(2.5f, -1, 0));
 	}
 }

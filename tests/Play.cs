@@ -42,12 +42,15 @@ static class Play
 	}
 
 	/// <summary>Runs a command that must reach its target; returns what the stand-ins printed meanwhile.</summary>
-	public static string Printed(string command)
+	public static string Printed(string command) => Printed(() => Assert.Equal("", Host.Do(command)));
+
+	/// <summary>What the stand-ins printed while the steps ran.</summary>
+	public static string Printed(Action steps)
 	{
 		TextWriter old = Console.Out;
 		var printed = new StringWriter();
 		Console.SetOut(printed);
-		try { Assert.Equal("", Host.Do(command)); }
+		try { steps(); }
 		finally { Console.SetOut(old); }
 		return printed.ToString();
 	}

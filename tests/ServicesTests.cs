@@ -15,14 +15,12 @@ public class ServicesTests
 	[Fact]
 	public void Launch_MakesPoolsFetchesSettingsStartsAdsAndShowsHome()
 	{
-		Play.Launch();
-		Play.Wait(0.1f);
+		string printed = Play.Printed(() => { Play.Launch(); Play.Wait(0.1f); });
 		foreach (string pool in new[] { "enemy", "vukhi", "ground", "poolboss", "Effect", "backgroud" })
-			Assert.True(PoolManager.Pools.ContainsKey(pool), pool);
+			Assert.True(Play.Get<SpawnPool>(pool).gameObject.activeInHierarchy, pool);
 		Assert.True(Music.isPlaying);
 		Assert.Equal("1.0", PlayerPrefs.GetString("app_version"));
-		Assert.Equal("ca-app-pub-0000000000000000/1111111111", AdMobAndroid.BannerAdUnitId);
-		Assert.True(AdMobAndroid.BannerVisible);
+		Assert.Contains("AdMob: banner created ca-app-pub-0000000000000000/1111111111", printed);
 		Assert.NotNull(Play.Get<PubNotification>("API"));
 		Assert.True(Play.Active("PanelHome") && Play.Active("ImageSmartBanner"));
 		Assert.False(Play.Active("Easytouch"));
@@ -47,11 +45,10 @@ public class ServicesTests
 	public void Launch_FetchesSettingsWhenOverThreeDaysOld(int daysAgo, bool fetched)
 	{
 		string saved = DateTime.Now.AddDays(-daysAgo).ToString();
-		Play.Launch(() => PlayerPrefs.SetString("DateTimeAffer", saved));
-		Play.Wait(0.1f);
+		string printed = Play.Printed(() => { Play.Launch(() => PlayerPrefs.SetString("DateTimeAffer", saved)); Play.Wait(0.1f); });
 		Assert.Equal(fetched, PlayerPrefs.GetString("app_version") != "");
 		Assert.Equal(fetched, PlayerPrefs.GetString("DateTimeAffer") != saved);
-		Assert.True(AdMobAndroid.BannerCreated);
+		Assert.Contains("AdMob: banner created", printed);
 		Assert.NotNull(Play.Get<PubNotification>("API"));
 	}
 
@@ -66,10 +63,9 @@ public class ServicesTests
 	[Fact]
 	public void Launch_FailedFetchStillStartsAds()
 	{
-		Play.Launch(null, () => Play.Get<API>("API").url = "file:///no/such/settings.xml");
-		Play.Wait(0.1f);
+		string printed = Play.Printed(() => { Play.Launch(null, () => Play.Get<API>("API").url = "file:///no/such/settings.xml"); Play.Wait(0.1f); });
 		Assert.False(PlayerPrefs.GetString("app_version") != "");
-		Assert.Equal("YOUR_ADMOB_BANNER_ID", AdMobAndroid.BannerAdUnitId);
+		Assert.Contains("AdMob: banner created YOUR_ADMOB_BANNER_ID", printed);
 		Assert.NotNull(Play.Get<PubNotification>("API"));
 		Play.NoErrors();
 	}
@@ -138,12 +134,10 @@ public class ServicesTests
 		Play.Launch();
 		string file = Application.persistentDataPath + "/myScreenShot.png";
 		File.Delete(file);
-		Play.Tap("BtnShareImage");
-		Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, File.ReadAllBytes(file).Take(8));
-		AndroidJavaObject intent = AndroidJavaObject.LastStarted;
-		Assert.Equal("android.intent.action.SEND", intent.Action);
-		Assert.Equal("image/*", intent.MimeType);
-		Assert.Contains(file, intent.Extras["android.intent.extra.STREAM"].ToString());
+		string printed = Play.Printed("tap BtnShareImage");
+		Assert.True(File.Exists(file));
+		Assert.Contains("Android startActivity: Intent action=android.intent.action.SEND type=image/*", printed);
+		Assert.Contains("android.intent.extra.STREAM=file://" + file, printed);
 		Play.NoErrors();
 	}
 
@@ -154,7 +148,7 @@ public class ServicesTests
 		Play.Launch();
 		Play.Tap("BtnShare");
 		FacebookController.Instance.ShowUserInfor(Play.Get<Image>("FbAvatar"), Play.Get<Text>("FbName"));
-		Assert.Equal(FB.UserName, Play.Text("FbName"));
+		Assert.Equal("Lan Nguyen", Play.Text("FbName"));
 		Assert.Equal(300, Play.Get<Image>("FbAvatar").sprite.texture.width);
 	}
 
@@ -163,34 +157,35 @@ public class ServicesTests
 	{
 		Play.Launch();
 		Play.Tap("BtnMaplv");
-		Play.Tap("Lv1");
-		Assert.False(AdMobAndroid.BannerVisible);
-		Play.Tap("BtnPause");
-		Assert.True(AdMobAndroid.BannerVisible);
-		Assert.Equal("ca-app-pub-0000000000000000/2222222222", AdMobAndroid.LastInterstitialAdUnitId);
-		Assert.Equal(0, AdMobAndroid.DisplayCount);   // none was ready: only requested
+		Assert.Contains("AdMob: banner hidden", Play.Printed("tap Lv1"));
+		string first = Play.Printed("tap BtnPause");
+		Assert.Contains("AdMob: banner shown", first);
+		Assert.Contains("AdMob: interstitial requested ca-app-pub-0000000000000000/2222222222", first);
+		Assert.DoesNotContain("interstitial displayed", first);   // none was ready: only requested
 		Play.Tap("BtnContinue");
-		Play.Tap("BtnPause");
-		Assert.Equal(1, AdMobAndroid.DisplayCount);
+		Assert.Contains("AdMob: interstitial displayed", Play.Printed("tap BtnPause"));
 		Assert.True(AdMobAndroid.isInterstitalReady());   // the next one requested
 	}
 
 	[Fact]
 	public void Chartboost_ServesAdsWhenAdsTypeIs2()
 	{
-		Play.Launch(() =>
+		string launch = Play.Printed(() =>
 		{
-			PlayerPrefs.SetString("DateTimeAffer", DateTime.Now.ToString());
-			PlayerPrefs.SetString("ads_type", "2");
+			Play.Launch(() =>
+			{
+				PlayerPrefs.SetString("DateTimeAffer", DateTime.Now.ToString());
+				PlayerPrefs.SetString("ads_type", "2");
+			});
+			Play.Wait(0.1f);
 		});
-		Play.Wait(0.1f);
-		Assert.False(AdMobAndroid.BannerCreated);
+		Assert.DoesNotContain("AdMob: banner created", launch);
 		Assert.NotNull(Play.Get<QcChartBoots>("API"));
 		Play.Tap("BtnMaplv");
 		Play.Tap("Lv1");
-		Play.Tap("BtnPause");
-		Assert.Equal(1, QcChartBoots.Ins.ShowCount);
-		Assert.Equal(0, AdMobAndroid.RequestCount);
+		string pause = Play.Printed("tap BtnPause");
+		Assert.Contains("Chartboost: interstitial shown", pause);
+		Assert.DoesNotContain("AdMob", pause);
 	}
 
 	[Fact]

@@ -14,7 +14,7 @@ namespace Facebook.Unity
 	public delegate void HideUnityDelegate(bool isUnityShown);
 	public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET }
 
 	public interface IResult
 	{
@@ -38,16 +38,12 @@ namespace Facebook.Unity
 
 	public static class FB
 	{
-		/// <summary>The signed-in user the stand-in reports; a host may set them.</summary>
-		public static string UserId = DefaultUserId;
-		public static string UserName = DefaultUserName;
-		const string DefaultUserId = "100004242424242";
-		const string DefaultUserName = "Lan Nguyen";
+		// The made-up signed-in user the stand-in reports.
+		const string UserId = "100004242424242";
+		const string UserName = "Lan Nguyen";
 
 		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn { get; private set; }
-		/// <summary>The permissions granted at the last login.</summary>
-		public static List<string> Permissions { get; private set; } = new List<string>();
 
 		static FB()
 		{
@@ -56,11 +52,8 @@ namespace Facebook.Unity
 
 		static void Reset()
 		{
-			UserId = DefaultUserId;
-			UserName = DefaultUserName;
 			IsInitialized = false;
 			IsLoggedIn = false;
-			Permissions = new List<string>();
 		}
 
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
@@ -74,13 +67,12 @@ namespace Facebook.Unity
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
 		{
-			Permissions = permissions != null ? new List<string>(permissions) : new List<string>();
 			IsLoggedIn = true;
 			Debug.Log("Facebook: logged in as " + UserName);
 			var raw = new Dictionary<string, object>
 			{
 				["user_id"] = UserId,
-				["granted_permissions"] = Permissions,
+				["granted_permissions"] = permissions ?? new List<string>(),
 			};
 			callback?.Invoke(new StandInResult { RawResult = JsonSerializer.Serialize(raw) });
 		}

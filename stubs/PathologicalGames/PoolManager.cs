@@ -31,8 +31,6 @@ namespace PathologicalGames
 			}
 		}
 
-		public bool ContainsKey(string key) => pools.TryGetValue(key, out SpawnPool pool) && pool != null;
-
 		internal void Add(string key, SpawnPool pool) => pools[key] = pool;
 
 		internal void Remove(string key, SpawnPool pool)

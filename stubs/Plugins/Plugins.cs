@@ -1,7 +1,6 @@
 // Stand-ins for the game's smaller third-party plug-ins (global namespace, as the plug-ins are):
 // EasyTouch's ETCButton (a touch control), the AdMob Android plug-in and the QcChartBoots
-// Chartboost wrapper (an ad service: plain stand-ins that print each event and keep their state
-// readable), and PubNotification (push notifications: a plain component).
+// Chartboost wrapper (an ad service: plain stand-ins that print each event), and PubNotification (push notifications: a plain component).
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -18,90 +17,52 @@ public class ETCButton : MonoBehaviour
 	public Sprite pressedSprite;
 }
 
-public enum AdMobAndroidAd
-{
-	AD_BANNER,
-	IAB_MRECT,
-	IAB_BANNER,
-	IAB_LEADERBOARD,
-	SMART_BANNER,
-}
+public enum AdMobAndroidAd { AD_BANNER }
 
-public enum AdMobAdPlacement
-{
-	TOP_LEFT,
-	TOP_CENTER,
-	TOP_RIGHT,
-	CENTER,
-	BOTTOM_LEFT,
-	BOTTOM_CENTER,
-	BOTTOM_RIGHT,
-}
+public enum AdMobAdPlacement { BOTTOM_CENTER }
 
 /// <summary>The AdMob Android plug-in (prime31 style, misspellings kept).</summary>
 public static class AdMobAndroid
 {
-	public static bool BannerCreated { get; private set; }
-	public static bool BannerVisible { get; private set; }
-	public static string BannerAdUnitId { get; private set; }
-	public static bool InterstitialReady { get; private set; }
-	/// <summary>The ad unit id of the last interstitial request, or null.</summary>
-	public static string LastInterstitialAdUnitId { get; private set; }
-	public static int RequestCount { get; private set; }
-	public static int DisplayCount { get; private set; }
+	static bool bannerCreated, interstitialReady;
 
 	static AdMobAndroid()
 	{
-		Engine.Resetting += () =>
-		{
-			BannerCreated = false;
-			BannerVisible = false;
-			BannerAdUnitId = null;
-			InterstitialReady = false;
-			LastInterstitialAdUnitId = null;
-			RequestCount = 0;
-			DisplayCount = 0;
-		};
+		Engine.Resetting += () => bannerCreated = interstitialReady = false;
 	}
 
 	public static void createBanner(string adUnitId, AdMobAndroidAd type, AdMobAdPlacement placement)
 	{
-		BannerCreated = true;
-		BannerVisible = true;
-		BannerAdUnitId = adUnitId;
+		bannerCreated = true;
 		Debug.Log("AdMob: banner created " + adUnitId);
 	}
 
 	public static void hideBanner(bool shouldHide)
 	{
-		if (!BannerCreated)
+		if (!bannerCreated)
 			return;
-		BannerVisible = !shouldHide;
 		Debug.Log(shouldHide ? "AdMob: banner hidden" : "AdMob: banner shown");
 	}
 
 	public static void requestInterstital(string adUnitId)
 	{
-		LastInterstitialAdUnitId = adUnitId;
-		RequestCount++;
-		InterstitialReady = true;
+		interstitialReady = true;
 		Debug.Log("AdMob: interstitial requested " + adUnitId);
 	}
 
 	public static bool isInterstitalReady()
 	{
-		return InterstitialReady;
+		return interstitialReady;
 	}
 
 	public static void displayInterstital()
 	{
-		if (!InterstitialReady)
+		if (!interstitialReady)
 		{
 			Debug.Log("AdMob: no interstitial ready");
 			return;
 		}
-		InterstitialReady = false;
-		DisplayCount++;
+		interstitialReady = false;
 		Debug.Log("AdMob: interstitial displayed");
 	}
 }
@@ -111,9 +72,8 @@ public class QcChartBoots : MonoBehaviour
 {
 	public static QcChartBoots Ins;
 
-	/// <summary>True while an interstitial is cached and not yet shown.</summary>
-	public bool InterstitialCached { get; private set; }
-	public int ShowCount { get; private set; }
+	// True while an interstitial is cached and not yet shown.
+	bool interstitialCached;
 
 	static QcChartBoots()
 	{
@@ -127,19 +87,18 @@ public class QcChartBoots : MonoBehaviour
 
 	public void getCacheInterstitial()
 	{
-		InterstitialCached = true;
+		interstitialCached = true;
 		Debug.Log("Chartboost: interstitial cached");
 	}
 
 	public void CBshowInterstitial()
 	{
-		if (!InterstitialCached)
+		if (!interstitialCached)
 		{
 			Debug.Log("Chartboost: no interstitial ready");
 			return;
 		}
-		InterstitialCached = false;
-		ShowCount++;
+		interstitialCached = false;
 		Debug.Log("Chartboost: interstitial shown");
 	}
 }

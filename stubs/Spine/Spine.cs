@@ -42,23 +42,11 @@ namespace Spine.Unity
 		public string AnimationName { get; set; }
 	}
 
-	public abstract class SpineAttributeBase : PropertyAttribute
-	{
-		public string dataField = "";
-		public string startsWith = "";
-		public bool includeNone = true;
-		public bool fallbackToTextField = false;
-	}
+	public abstract class SpineAttributeBase : PropertyAttribute { }
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class SpineAnimation : SpineAttributeBase
 	{
-		public SpineAnimation(string startsWith = "", string dataField = "", bool includeNone = true, bool fallbackToTextField = false)
-		{
-			this.startsWith = startsWith;
-			this.dataField = dataField;
-			this.includeNone = includeNone;
-			this.fallbackToTextField = fallbackToTextField;
-		}
+		public SpineAnimation(string startsWith = "", string dataField = "", bool includeNone = true, bool fallbackToTextField = false) { }
 	}
 }

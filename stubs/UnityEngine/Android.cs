@@ -1,14 +1,13 @@
 // Stand-in for Unity's Android bridge (AndroidJavaObject / AndroidJavaClass), a device: a plain
-// stand-in. Each object records the calls made on it; the few Java classes the game uses are
-// modelled (android.content.Intent, java.io.File, android.net.Uri, the Unity player's activity),
-// and startActivity prints the intent it gets and keeps it in AndroidJavaObject.LastStarted.
+// stand-in. The few Java classes the game uses are modelled (android.content.Intent, java.io.File,
+// android.net.Uri, the Unity player's activity), and startActivity prints the intent it gets.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		const string IntentClass = "android.content.Intent";
 		const string FileClass = "java.io.File";
@@ -29,33 +28,18 @@ namespace UnityEngine
 
 		static AndroidJavaObject activity;
 
-		/// <summary>The last intent passed to startActivity since launch, or null.</summary>
-		public static AndroidJavaObject LastStarted { get; private set; }
-
-		static AndroidJavaObject()
-		{
-			Engine.Resetting += () =>
-			{
-				LastStarted = null;
-				activity = null;
-			};
-		}
-
-		public string ClassName { get; }
-		/// <summary>The calls made on this object, e.g. "setType(image/*)", "static fromFile(java.io.File /x.png)".</summary>
-		public readonly List<string> Calls = new List<string>();
+		readonly string javaClass;
 
 		// An intent's action, MIME type and extras (null for other classes).
-		public string Action { get; private set; }
-		public string MimeType { get; private set; }
-		public readonly Dictionary<string, object> Extras = new Dictionary<string, object>();
+		string action, mimeType;
+		readonly Dictionary<string, object> extras = new Dictionary<string, object>();
 
 		// A java.io.File's path, or an android.net.Uri's text.
 		readonly string value;
 
 		public AndroidJavaObject(string className, params object[] args)
 		{
-			ClassName = className;
+			javaClass = className;
 			args = args ?? new object[0];
 			if (className == FileClass && args.Length >= 1)
 				value = Text(args[0]);
@@ -76,49 +60,44 @@ namespace UnityEngine
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
 		{
 			args = args ?? new object[0];
-			Calls.Add("static " + Describe(methodName, args));
-			if (ClassName == UriClass && methodName == "fromFile" && args.Length == 1 && args[0] is AndroidJavaObject file && file.ClassName == FileClass)
+			if (javaClass == UriClass && methodName == "fromFile" && args.Length == 1 && args[0] is AndroidJavaObject file && file.javaClass == FileClass)
 				return (ReturnType)(object)new AndroidJavaObject(UriClass, "file://" + file.value);
-			if (ClassName == UriClass && methodName == "parse" && args.Length == 1)
+			if (javaClass == UriClass && methodName == "parse" && args.Length == 1)
 				return (ReturnType)(object)new AndroidJavaObject(UriClass, Text(args[0]));
-			throw new InvalidOperationException("Android stand-in: no static method " + methodName + " on " + ClassName);
+			throw new InvalidOperationException("Android stand-in: no static method " + methodName + " on " + javaClass);
 		}
 
 		public FieldType GetStatic<FieldType>(string fieldName)
 		{
-			Calls.Add("static get " + fieldName);
-			if (ClassName == IntentClass && typeof(FieldType) == typeof(string) && IntentConstants.TryGetValue(fieldName, out string constant))
+			if (javaClass == IntentClass && typeof(FieldType) == typeof(string) && IntentConstants.TryGetValue(fieldName, out string constant))
 				return (FieldType)(object)constant;
-			if (ClassName == PlayerClass && fieldName == "currentActivity" && typeof(FieldType) == typeof(AndroidJavaObject))
+			if (javaClass == PlayerClass && fieldName == "currentActivity" && typeof(FieldType) == typeof(AndroidJavaObject))
 			{
 				if (activity == null)
 					activity = new AndroidJavaObject(ActivityClass);
 				return (FieldType)(object)activity;
 			}
-			throw new InvalidOperationException("Android stand-in: no static field " + fieldName + " on " + ClassName);
+			throw new InvalidOperationException("Android stand-in: no static field " + fieldName + " on " + javaClass);
 		}
-
-		public void Dispose() { }
 
 		object Invoke(string methodName, object[] args)
 		{
-			Calls.Add(Describe(methodName, args));
-			if (ClassName == IntentClass)
+			if (javaClass == IntentClass)
 			{
 				switch (methodName)
 				{
 					case "setAction" when args.Length == 1:
-						Action = Text(args[0]);
+						action = Text(args[0]);
 						return this;
 					case "setType" when args.Length == 1:
-						MimeType = Text(args[0]);
+						mimeType = Text(args[0]);
 						return this;
 					case "putExtra" when args.Length == 2:
-						Extras[Text(args[0])] = args[1];
+						extras[Text(args[0])] = args[1];
 						return this;
 				}
 			}
-			else if (ClassName == FileClass)
+			else if (javaClass == FileClass)
 			{
 				switch (methodName)
 				{
@@ -129,21 +108,20 @@ namespace UnityEngine
 						return value;
 				}
 			}
-			else if (ClassName == UriClass)
+			else if (javaClass == UriClass)
 			{
 				if (methodName == "toString" && args.Length == 0)
 					return value;
 			}
-			else if (ClassName == ActivityClass)
+			else if (javaClass == ActivityClass)
 			{
-				if (methodName == "startActivity" && args.Length == 1 && args[0] is AndroidJavaObject intent && intent.ClassName == IntentClass)
+				if (methodName == "startActivity" && args.Length == 1 && args[0] is AndroidJavaObject intent && intent.javaClass == IntentClass)
 				{
-					LastStarted = intent;
 					Debug.Log("Android startActivity: " + intent);
 					return null;
 				}
 			}
-			throw new InvalidOperationException("Android stand-in: no method " + Describe(methodName, args) + " on " + ClassName);
+			throw new InvalidOperationException("Android stand-in: no method " + Describe(methodName, args) + " on " + javaClass);
 		}
 
 		static string Text(object o) => o?.ToString() ?? "null";
@@ -155,16 +133,16 @@ namespace UnityEngine
 
 		public override string ToString()
 		{
-			if (ClassName == IntentClass)
+			if (javaClass == IntentClass)
 			{
-				string extras = string.Join(", ", Extras.Select(kv => kv.Key + "=" + Text(kv.Value)));
-				return "Intent action=" + (Action ?? "null") + " type=" + (MimeType ?? "null") + " extras={" + extras + "}";
+				string text = string.Join(", ", extras.Select(kv => kv.Key + "=" + Text(kv.Value)));
+				return "Intent action=" + (action ?? "null") + " type=" + (mimeType ?? "null") + " extras={" + text + "}";
 			}
-			if (ClassName == UriClass)
+			if (javaClass == UriClass)
 				return value ?? "";
-			if (ClassName == FileClass)
+			if (javaClass == FileClass)
 				return FileClass + " " + value;
-			return ClassName;
+			return javaClass;
 		}
 	}
 

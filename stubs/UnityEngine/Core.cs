@@ -134,24 +134,12 @@ namespace UnityEngine
 		public Transform transform => _gameObject?.transform;
 		public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
 		public T GetComponent<T>() => _gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-		public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
 	}
 
 	public class Behaviour : Component
 	{
-		bool _enabled = true;
-
-		public bool enabled
-		{
-			get => _enabled;
-			set
-			{
-				if (_enabled == value) return;
-				_enabled = value;
-				if (_awoken && _gameObject.activeInHierarchy && _live != value) { _live = value; Engine.Send(this, value ? "OnEnable" : "OnDisable"); }
-			}
-		}
+		/// <summary>Nothing disables a component here; the stand-ins still ask.</summary>
+		public bool enabled { get; } = true;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -186,7 +174,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, Type.EmptyTypes) { }
 
 		/// <summary>A UI object passes typeof(RectTransform) and gets a RectTransform as its transform.</summary>
@@ -227,13 +214,12 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
 		/// <summary>The first active object with that name.</summary>
 		public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => !o.destroyed && o.name == name && o.activeInHierarchy);
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Vector3 _localPosition;
 		internal Vector3 _localScale = Vector3.one;
@@ -257,7 +243,6 @@ namespace UnityEngine
 		public Transform parent { get => _parent; set => SetParent(value); }
 		public int childCount => _children.Count;
 		public Transform GetChild(int index) => _children[index];
-		public IEnumerator GetEnumerator() => _children.ToList().GetEnumerator();
 
 		/// <summary>Moves in the object's own space, turned by its z angle.</summary>
 		public void Translate(Vector3 translation)

@@ -10,7 +10,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 
@@ -120,17 +119,15 @@ namespace UnityEngine
 	}
 
 	/// <summary>file:// reads the file at once; http(s):// fetches on a background task (3 s timeout).</summary>
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(3) };
-		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		volatile bool done;
 		Task fetch;
 		string _error, _text = "";
 
 		public WWW(string url)
 		{
-			this.url = url;
 			Uri uri;
 			if (!Uri.TryCreate(url, UriKind.Absolute, out uri)) Finish(null, "Invalid URL: " + url);
 			else if (uri.IsFile)
@@ -146,7 +143,7 @@ namespace UnityEngine
 		{
 			try
 			{
-				using (HttpResponseMessage response = await client.GetAsync(uri, cancel.Token))
+				using (HttpResponseMessage response = await client.GetAsync(uri))
 				{
 					string body = await response.Content.ReadAsStringAsync();
 					Finish(body, response.IsSuccessStatusCode ? null : (int)response.StatusCode + " " + response.ReasonPhrase);
@@ -162,8 +159,6 @@ namespace UnityEngine
 			done = true;
 		}
 
-		public string url { get; }
-		public bool isDone => done;
 		public string error => done ? _error : null;
 		public string text => done ? _text : "";
 		/// <summary>A coroutine waiting on the request resumes at its first check once the request
@@ -172,18 +167,12 @@ namespace UnityEngine
 		{
 			get { fetch?.Wait(); return !done; }
 		}
-
-		public void Dispose()
-		{
-			if (!done) { cancel.Cancel(); Finish(null, "Request aborted"); }
-		}
 	}
 
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 	public sealed class ContextMenu : Attribute
 	{
-		public ContextMenu(string itemName) { menuItem = itemName; }
-		public readonly string menuItem;
+		public ContextMenu(string itemName) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -192,15 +181,11 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public Type m_Type0;
+		public RequireComponent(Type requiredComponent) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
 	public abstract class PropertyAttribute : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
 
 	// Textures and sprites
 
@@ -218,18 +203,13 @@ namespace UnityEngine
 		internal readonly byte[] pixels;
 		internal readonly int channels;
 
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
 		{
 			this.width = width;
 			this.height = height;
-			format = textureFormat;
 			channels = textureFormat == TextureFormat.RGB24 ? 3 : 4;
 			pixels = new byte[width * height * channels];
 		}
-
-		public TextureFormat format { get; }
 
 		/// <summary>There is no screen: the pixels read are blank (opaque black).</summary>
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -250,14 +230,6 @@ namespace UnityEngine
 			pixels[i + 1] = ToByte(color.g);
 			pixels[i + 2] = ToByte(color.b);
 			if (channels == 4) pixels[i + 3] = ToByte(color.a);
-		}
-
-		public Color GetPixel(int x, int y)
-		{
-			x = Math.Clamp(x, 0, width - 1);
-			y = Math.Clamp(y, 0, height - 1);
-			int i = (y * width + x) * channels;
-			return new Color(pixels[i] / 255f, pixels[i + 1] / 255f, pixels[i + 2] / 255f, channels == 4 ? pixels[i + 3] / 255f : 1f);
 		}
 
 		static byte ToByte(float f) => (byte)Math.Round(Math.Clamp(f, 0f, 1f) * 255f);
@@ -333,17 +305,14 @@ namespace UnityEngine
 		Sprite() { }
 
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-		public float pixelsPerUnit { get; private set; } = 100f;
 
-		/// <summary>Size in world units (stand-in addition, settable by the host): rect size / pixelsPerUnit.</summary>
+		/// <summary>Size in world units (stand-in addition, settable by the host).</summary>
 		public Vector2 size { get; set; } = Vector2.one;
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
 			new Sprite
 			{
-				texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit,
+				texture = texture,
 				size = new Vector2(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit),
 			};
 
@@ -351,8 +320,7 @@ namespace UnityEngine
 		public static Sprite Create(string name, float width = 1f, float height = 1f) =>
 			new Sprite
 			{
-				name = name, pivot = new Vector2(0.5f, 0.5f),
-				rect = new Rect(0, 0, width * 100f, height * 100f),
+				name = name,
 				size = new Vector2(width, height),
 			};
 	}
@@ -365,9 +333,8 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		/// <summary>The state last passed to Play (stand-in addition), null before any.</summary>
-		public string currentState { get; private set; }
-		public void Play(string stateName) => currentState = stateName;
+		/// <summary>Nothing is animated here.</summary>
+		public void Play(string stateName) { }
 	}
 
 	// Audio
@@ -394,9 +361,6 @@ namespace UnityEngine
 
 		public bool loop { get; set; }
 
-		/// <summary>How many times Play started a clip (stand-in addition).</summary>
-		public int playCount { get; private set; }
-
 		public bool isPlaying => playing && _clip != null && (loop || Time.unscaledTime < endTime);
 
 		public void Play()
@@ -404,7 +368,6 @@ namespace UnityEngine
 			if (_clip == null || !enabled || !gameObject.activeInHierarchy) return;
 			playing = true;
 			endTime = Time.unscaledTime + _clip.length;
-			playCount++;
 		}
 
 		public void Pause() => playing = false;

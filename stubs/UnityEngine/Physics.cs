@@ -40,24 +40,20 @@ namespace UnityEngine
 	{
 		public Vector2 velocity { get; set; }
 		public float gravityScale { get; set; } = 1;
-		public float mass { get; set; } = 1;
-
-		/// <summary>A force acts over one fixed step.</summary>
-		public void AddForce(Vector2 force) => velocity += force * (Time.fixedDeltaTime / mass);
+		/// <summary>A force acts over one fixed step on a mass of 1.</summary>
+		public void AddForce(Vector2 force) => velocity += force * Time.fixedDeltaTime;
 	}
 
 	public class Collision2D
 	{
 		public Collider2D collider { get; internal set; }
 		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
 	}
 
 	public struct RaycastHit2D
 	{
 		public Collider2D collider { get; internal set; }
 		public Vector2 point { get; internal set; }
-		public float distance { get; internal set; }
 		public Transform transform => collider != null ? collider.transform : null;
 
 		public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
@@ -181,7 +177,7 @@ namespace UnityEngine
 		/// <summary>With zero distance, the overlap of a circle; the nearest collider comes first.</summary>
 		public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask = -1) =>
 			OnLayers(layerMask).Where(c => CircleHits(c.bounds, origin, radius))
-				.Select(c => new RaycastHit2D { collider = c, point = origin, distance = 0 })
+				.Select(c => new RaycastHit2D { collider = c, point = origin })
 				.OrderBy(h => ((Vector2)h.collider.bounds.center - origin).sqrMagnitude).ToArray();
 
 		public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask = -1) =>
@@ -205,9 +201,9 @@ namespace UnityEngine
 				Bounds b = c.bounds;
 				float enter = 0, exit = distance;
 				if (!Slab(origin.x, d.x, b.min.x, b.max.x, ref enter, ref exit) || !Slab(origin.y, d.y, b.min.y, b.max.y, ref enter, ref exit)) continue;
-				hits.Add(new RaycastHit2D { collider = c, point = origin + d * enter, distance = enter });
+				hits.Add(new RaycastHit2D { collider = c, point = origin + d * enter });
 			}
-			return hits.OrderBy(h => h.distance).ToArray();
+			return hits.OrderBy(h => (h.point - origin).sqrMagnitude).ToArray();
 		}
 
 		static bool Slab(float o, float d, float min, float max, ref float enter, ref float exit)

@@ -13,8 +13,6 @@ namespace UnityEngine.Events
 	{
 		// Replaced, never changed in place, so an event copied with its component keeps its own list.
 		internal UnityAction[] calls = new UnityAction[0];
-
-		public void RemoveAllListeners() => calls = new UnityAction[0];
 	}
 
 	public class UnityEvent : UnityEventBase
@@ -55,7 +53,6 @@ namespace UnityEngine.EventSystems
 
 	public class PointerEventData : BaseEventData
 	{
-		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
 	}
 
