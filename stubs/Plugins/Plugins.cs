@@ -1,6 +1,7 @@
 // Stand-ins for the game's smaller third-party plug-ins (global namespace, as the plug-ins are):
 // EasyTouch's ETCButton (a touch control), the AdMob Android plug-in and the QcChartBoots
-// Chartboost wrapper (an ad service: plain stand-ins that print each event), and PubNotification (push notifications: a plain component).
+// Chartboost wrapper (an ad service: plain stand-ins that print each event), and PubNotification
+// (push notifications: a plain component).
 using System;
 using UnityEngine;
 using UnityEngine.Events;

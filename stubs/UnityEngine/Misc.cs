@@ -1,7 +1,7 @@
 // Stand-in for the rest of the Unity engine the game's scripts touch: PlayerPrefs, Debug, Application,
 // Screen, Resources, WWW, the script attributes, textures and PNG encoding, sprites, materials, the
 // animator, audio, the camera, sprite renderers and gizmos. A stand-in, not Unity: the prefs live in a
-// save file, the rest in memory; nothing is drawn or heard, and the host can read what was played and shown.
+// save file, the rest in memory, and nothing is drawn or heard.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
