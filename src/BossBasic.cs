@@ -117,9 +117,10 @@ public class BossBasic : MonoBehaviour
 
 	private IEnumerator CheckWin()
 	{
-		// Waits at least one frame, then checks health again before declaring the win.
+		// Waits at least one frame, then checks health again before declaring the win. A win
+		// already flagged is not run again by a hit during the die animation.
 		yield return new WaitForSeconds(0f);
-		if (_mauBoss <= 0f)
+		if (_mauBoss <= 0f && !ManagerControllBoss.Instance._check_win)
 		{
 			SoundManagerController.Instance.PlaySound(SoundManagerController.Instance.bossDie);
 			// Boss 3 saves index 5, and boss 4 saves nothing here.

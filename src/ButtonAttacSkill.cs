@@ -32,7 +32,7 @@ public class ButtonAttacSkill :ButtonAttack
 
     public override void OnDown()
     {
-        if (MainBossPlayer.Ins.manaBoss < ManagerControllBoss.Instance.Topbar.ValueMana1)
+        if (MainBossPlayer.Ins.manaBoss <= ManagerControllBoss.Instance.Topbar.ValueMana1)
         {
             MainBossPlayer.Ins.XuLyMana(-MainBossPlayer.Ins.manaBoss);
             Img.fillAmount = 0;

@@ -170,7 +170,7 @@ public class Ishobu : BossBasic
 			filpx = false;
 		}
 		Transform bom = PoolManager.Pools["poolboss"].Spawn(ShukakuEffectBom, base.transform.position + pos, Quaternion.identity);
-		bom.transform.localScale = Vector3.zero * 0.2f;
+		bom.transform.localScale = Vector3.one * 0.2f;
 		ShortcutExtensions.DOScale(bom.transform, Vector3.one * 6f, 3f);
 		yield return new WaitForSeconds(2f);
 		if (filpx)

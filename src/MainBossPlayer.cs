@@ -242,9 +242,10 @@ public class MainBossPlayer : MonoBehaviour
 	private IEnumerator CheckLose()
 	{
 		// A zero wait defers the check to the next frame, so a heal in the same frame cancels the
-		// loss. A win already flagged also wins over the loss.
+		// loss. A win already flagged also wins over the loss, and a loss already flagged by a hit
+		// in the same frame is not run twice.
 		yield return new WaitForSeconds(0f);
-		if (!(_mau > 0f) && !ManagerControllBoss.Instance._check_win)
+		if (!(_mau > 0f) && !ManagerControllBoss.Instance._check_win && !ManagerControllBoss.Instance._check_lose)
 		{
 			ManagerControllBoss.Instance._check_lose = true;
 			SoundManagerController.Instance.PlaySound(SoundManagerController.Instance.playerDie);
@@ -579,7 +580,7 @@ public class MainBossPlayer : MonoBehaviour
 		{
 			ani.AnimationName = stand;
 		}
-		else
+		else if (!ManagerControllBoss.Instance._check_lose)
 		{
 			ani.AnimationName = move;
 		}
@@ -631,11 +632,11 @@ public class MainBossPlayer : MonoBehaviour
 		}
 		yield return new WaitForSeconds(1f);
 		ani.loop = true;
-		if (!btn_Left_bool && !btn_Right_bool)
+		if (!btn_Left_bool && !btn_Right_bool && !ManagerControllBoss.Instance._check_lose)
 		{
 			ani.AnimationName = stand;
 		}
-		else
+		else if (!ManagerControllBoss.Instance._check_lose)
 		{
 			ani.AnimationName = move;
 		}
@@ -678,11 +679,11 @@ public class MainBossPlayer : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.5f);
 		ani.loop = true;
-		if (!btn_Left_bool && !btn_Right_bool)
+		if (!btn_Left_bool && !btn_Right_bool && !ManagerControllBoss.Instance._check_lose)
 		{
 			ani.AnimationName = stand;
 		}
-		else
+		else if (!ManagerControllBoss.Instance._check_lose)
 		{
 			ani.AnimationName = move;
 		}
@@ -720,11 +721,11 @@ public class MainBossPlayer : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.5f);
 		ani.loop = true;
-		if (!btn_Left_bool && !btn_Right_bool)
+		if (!btn_Left_bool && !btn_Right_bool && !ManagerControllBoss.Instance._check_lose)
 		{
 			ani.AnimationName = stand;
 		}
-		else
+		else if (!ManagerControllBoss.Instance._check_lose)
 		{
 			ani.AnimationName = move;
 		}
@@ -763,11 +764,11 @@ public class MainBossPlayer : MonoBehaviour
 		// The dash ends with a hard stop rather than by slowing down.
 		_rigidbody2D.velocity = new Vector2(0f, 0f);
 		ani.loop = true;
-		if (!btn_Left_bool && !btn_Right_bool)
+		if (!btn_Left_bool && !btn_Right_bool && !ManagerControllBoss.Instance._check_lose)
 		{
 			ani.AnimationName = stand;
 		}
-		else
+		else if (!ManagerControllBoss.Instance._check_lose)
 		{
 			ani.AnimationName = move;
 		}
@@ -805,7 +806,7 @@ public class MainBossPlayer : MonoBehaviour
 		{
 			ani.AnimationName = stand;
 		}
-		else
+		else if (!ManagerControllBoss.Instance._check_lose)
 		{
 			ani.AnimationName = move;
 		}

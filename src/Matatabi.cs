@@ -191,7 +191,7 @@ public class Matatabi : BossBasic
         }
 
         Transform bom = PathologicalGames.PoolManager.Pools["poolboss"].Spawn(ShukakuEffectBom, transform.position + pos, Quaternion.identity);
-        bom.localScale = Vector3.zero * 0.2f;
+        bom.localScale = Vector3.one * 0.2f;
         bom.DOScale(Vector3.one * 6, 3f);
         // The bomb grows for 2 s of its 3 s scale tween, then launches at 30 units/s the way the
         // boss faced at spawn.

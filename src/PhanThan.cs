@@ -54,7 +54,7 @@ public class PhanThan : MonoBehaviour
         // 5%.
         transform.position = Vector3.Lerp(transform.position, BossBasic.Instance.posBoss,Time.deltaTime*speed) ;
     }
-    void OnDisnable()
+    void OnDisable()
     {
         CancelInvoke();
     }

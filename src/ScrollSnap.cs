@@ -92,7 +92,7 @@ public class ScrollSnap : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDr
         // 0..NumOfPage. Anything less springs back.
         if(Scroll.horizontalNormalizedPosition > OldPage*LengOfSroll+LengOfSroll*PercentOfMoveDistance)
         {
-            PageMoveTo = CurPage + 1;
+            PageMoveTo = OldPage + 1;
 
             if(PageMoveTo > NumOfPage )
             {
@@ -101,7 +101,7 @@ public class ScrollSnap : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDr
         }
         else if(Scroll.horizontalNormalizedPosition < OldPage * LengOfSroll - LengOfSroll * PercentOfMoveDistance)
         {
-            PageMoveTo = CurPage - 1;
+            PageMoveTo = OldPage - 1;
 
             if (PageMoveTo <= 0)
             {

@@ -354,7 +354,7 @@ public class Shukaku : BossBasic
         }
 
         var bom = PoolManager.Pools["poolboss"].Spawn(ShukakuEffectBom, transform.position + pos, Quaternion.identity);
-        bom.transform.localScale = Vector3.zero * .2f;
+        bom.transform.localScale = Vector3.one * .2f;
         // The grow tween runs 3 s but the launch comes at 2 s, so the bomb keeps growing while it
         // flies.
         bom.transform.DOScale(Vector3.one * 6, 3);

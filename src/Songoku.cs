@@ -154,7 +154,7 @@ public class Songoku : BossBasic
             pos = new Vector3(-2f, 4f, 0);
         }
         var bom = PoolManager.Pools["poolboss"].Spawn(ShukakuEffectBom, transform.position + pos, Quaternion.identity);
-        bom.transform.localScale = Vector3.zero * 0.2f;
+        bom.transform.localScale = Vector3.one * 0.2f;
         bom.transform.DOScale(Vector3.one * 6f, 3f);
         yield return new WaitForSeconds(2f);
         if (filpx)

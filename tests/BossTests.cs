@@ -98,9 +98,11 @@ public class BossTests
 
 	// ---- Job 11: the boss list ----
 
-	// Pages are 800 px (0.25 of the list): past 5% of a page moves one page, less springs back.
+	// Pages are 800 px (0.25 of the list): past 5% of a page moves one page, past half a page still
+	// one, less than 5% springs back.
 	[Theory]
 	[InlineData(-200, 1)]
+	[InlineData(-500, 1)]
 	[InlineData(-30, 0)]
 	[InlineData(200, 0)]
 	public void BossList_DragSnapsPageByPage(int dx, int page)
@@ -342,7 +344,8 @@ public class BossTests
 	// ---- Job 15: boss win and lose ----
 
 	// The killing blow: the die animation, the next skill opened to buy (bosses 1-3), "max_lv" and
-	// "killboss" raised to this boss (never lowered), the win panel and one ad; Next runs the next stage.
+	// "killboss" raised to this boss (never lowered), the win panel and one ad, though clones cast
+	// with the blow hit the boss after it; Next runs the next stage.
 	[Theory]
 	[InlineData(1, 1, 0, "2,2,2,0,0,0", 2, 1, "2,2,2,1,0,0", 40)]
 	[InlineData(2, 2, 1, "2,2,2,1,0,0", 3, 2, "2,2,2,1,1,0", 55)]
@@ -352,22 +355,22 @@ public class BossTests
 	public void BossWin_OpensSkillRaisesProgressAndNextRunsNextStage(int lv, int maxLv, int killBoss, string open,
 		int newMaxLv, int newKillBoss, string newOpen, int nextTarget)
 	{
-		EnterBoss(lv, () => { PlayerPrefs.SetInt("max_lv", maxLv); PlayerPrefs.SetInt("killboss", killBoss); PlayerPrefs.SetString("listopen", open); });
+		EnterBoss(lv, () => { PlayerPrefs.SetInt("max_lv", maxLv); PlayerPrefs.SetInt("killboss", killBoss); PlayerPrefs.SetString("listopen", open); PlayerPrefs.SetString("chooses", "3,1,2"); });
 		Play.Do("press BtnRight");
 		Assert.True(Until(() => Dx < 3, 3));
 		Play.Do("release BtnRight");
 		Play.Wait(0.3f);
 		Boss._mauBoss = 0.02f; // one blow from the end
 		bool ready = AdMobAndroid.isInterstitalReady();
-		string won = Play.Printed(() => { Play.Tap("BtnBossAttack"); Play.Wait(0.1f); });
+		string won = Play.Printed(() => { Play.Tap("BossSkill1"); Play.Tap("BtnBossAttack"); Play.Wait(0.1f); });
 		Assert.Equal(("die", false, 0.2f), (Boss.skeleton.AnimationName, Boss.skeleton.loop, Boss.skeleton.timeScale));
 		Assert.False(Play.Active("BossEasyTouch") || Play.Active("PanelBossWin"));
 		won += Play.Printed("wait 1");
 		Assert.True(Play.Active("PanelBossWin") && Play.Active("ImageSmartBanner"));
-		Assert.Equal((1, ready ? 1 : 0), (won.Split("interstitial requested").Length - 1, won.Split("interstitial displayed").Length - 1));
 		Assert.Equal(new[] { 0, 30, 40, 55, 70 }[lv].ToString(), Play.Text("TxtBossKillWin"));
 		Assert.Equal((newMaxLv, newKillBoss, newOpen), (PlayerPrefs.GetInt("max_lv"), PlayerPrefs.GetInt("killboss"), PlayerPrefs.GetString("listopen")));
-		Play.Wait(5);
+		won += Play.Printed("wait 5");
+		Assert.Equal((1, ready ? 1 : 0), (won.Split("interstitial requested").Length - 1, won.Split("interstitial displayed").Length - 1));
 		Assert.Equal((newMaxLv, newKillBoss), (PlayerPrefs.GetInt("max_lv"), PlayerPrefs.GetInt("killboss")));
 
 		Play.Tap("BtnNext");
@@ -392,12 +395,19 @@ public class BossTests
 		Assert.True(!Play.Active("PanelBossPause") && Play.Active("BossEasyTouch"));
 		Assert.Equal(1, Time.timeScale);
 
-		// Ishobu's water bombs take the player's health to 0.
-		Assert.True(Until(() => ManagerControllBoss.Instance._check_lose, 20));
+		// Two of Ishobu's water bombs land on the player in one frame, the first taking its last
+		// health: one loss, one ad.
+		Hero._mau = 0.4f;
+		string lost = Play.Printed(() =>
+		{
+			for (int i = 0; i < 2; i++) PathologicalGames.PoolManager.Pools["poolboss"].Spawn(((Ishobu)Boss).waterbomb2, Hero.transform.position, Quaternion.identity);
+			Assert.True(Until(() => ManagerControllBoss.Instance._check_lose, 1));
+		});
 		Assert.Equal(("die", false), (Hero.GetComponent<SkeletonAnimation>().AnimationName, Hero.GetComponent<SkeletonAnimation>().loop));
 		Assert.False(Play.Active("BossEasyTouch") || Play.Active("PanelBossLose"));
-		Play.Wait(1.1f);
+		lost += Play.Printed("wait 1.1");
 		Assert.True(Play.Active("PanelBossLose"));
+		Assert.Equal(1, lost.Split("interstitial requested").Length - 1);
 		Assert.Equal("55", Play.Text("TxtBossKillLose"));
 		Play.Tap("BtnBossPause");
 		Assert.False(Play.Active("PanelBossPause"));
