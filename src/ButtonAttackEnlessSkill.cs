@@ -63,7 +63,7 @@ public class ButtonAttackEnlessSkill : ButtonAttackEnless
         {
             case 1:
                 {
-                    if (PlayerController.Instance.manaBaove < ManagerController.Ins.Topbar.ValueMana1)
+                    if (PlayerController.Instance.manaBaove <= ManagerController.Ins.Topbar.ValueMana1)
                     {
                         // Mana is deducted before the skill fires; a press without enough mana
                         // changes nothing.
@@ -77,7 +77,7 @@ public class ButtonAttackEnlessSkill : ButtonAttackEnless
                 break;
             case 2:
                 {
-                    if (PlayerController.Instance.manaRasengan < ManagerController.Ins.Topbar.ValueMana1)
+                    if (PlayerController.Instance.manaRasengan <= ManagerController.Ins.Topbar.ValueMana1)
                     {
                         PlayerController.Instance.XuLyMana(-PlayerController.Instance.manaRasengan);
                         Img.fillAmount = 0f;
@@ -89,7 +89,7 @@ public class ButtonAttackEnlessSkill : ButtonAttackEnless
                 break;
             case 3:
                 {
-                    if (PlayerController.Instance.manaUntill < ManagerController.Ins.Topbar.ValueMana1)
+                    if (PlayerController.Instance.manaUntill <= ManagerController.Ins.Topbar.ValueMana1)
                     {
                         PlayerController.Instance.XuLyMana(-PlayerController.Instance.manaUntill);
                         Img.fillAmount = 0f;

@@ -15,6 +15,7 @@ public class Enemy3 : Enemy
     /// </summary>
     public override void OnEnable()
     {
+        base.OnEnable();
         _ban_bool = false;
     }
     public override void Start()

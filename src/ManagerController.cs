@@ -445,8 +445,9 @@ public class ManagerController : MonoBehaviour
         _maplv_bool = false;
         ImgbtnMaplv.sprite = imgMaplv[0];
         PanelButton.SetActive(false);
-        // Cancelling first stops repeated selections from stacking timers. _time then grows by 1
-        // every 2 seconds.
+        // Each run's time starts again from 0. Cancelling first stops repeated selections from
+        // stacking timers. _time then grows by 1 every 2 seconds.
+        _time = 0;
         CancelInvoke("TimeGame");
         InvokeRepeating("TimeGame", 0, 2);
         PlayerController.Instance.HoiSinh();

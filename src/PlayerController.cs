@@ -294,8 +294,8 @@ public class PlayerController : MonoBehaviour
         // the fall speed.
         _rigid.velocity = new Vector2(_rigid.velocity.x, 0);
         _rigid.AddForce(new Vector2(0f, 600f));
-        StopCoroutine(boolUnTill());
-        StartCoroutine(boolUnTill());
+        StopCoroutine("boolUnTill");
+        StartCoroutine("boolUnTill");
     }
 
     IEnumerator boolUnTill()
@@ -314,8 +314,8 @@ public class PlayerController : MonoBehaviour
         if (PlayerDie) return;
         _baove_bool = true;
         EffectBaove.SetActive(true);
-        StopCoroutine(boolBaove());
-        StartCoroutine(boolBaove());
+        StopCoroutine("boolBaove");
+        StartCoroutine("boolBaove");
     }
 
     IEnumerator boolBaove()

@@ -72,9 +72,8 @@ public class QuestContain : MonoBehaviour
                 }
                 break;
             case 2 :
-                // The live count appears here only until the first claim. After that, EndQuest's
-                // saved text holds the count from the moment of the claim.
-                transform.GetChild(2).GetComponent<Text>().text = PlayerPrefs.GetString("nv2_1", "Kill  " + PlayerPrefs.GetInt("slenemy") + " /100  enemy");
+                // The live count fills the {0} of the default or of EndQuest's saved text.
+                transform.GetChild(2).GetComponent<Text>().text = string.Format(PlayerPrefs.GetString("nv2_1", "Kill  {0} /100  enemy"), PlayerPrefs.GetInt("slenemy"));
                 transform.GetChild(3).GetComponent<Text>().text = PlayerPrefs.GetString("nv2_2", "Reward:  100  coins");
                 transform.GetChild(0).gameObject.SetActive(false);
                 if (PlayerPrefs.GetInt("slenemy") >= 100 && PlayerPrefs.GetInt("quest_kill") == 0)
@@ -112,9 +111,13 @@ public class QuestContain : MonoBehaviour
                 {
                     transform.GetChild(0).gameObject.SetActive(true);
                 }
+                if (PlayerPrefs.GetInt("coin") >= 5000 && PlayerPrefs.GetInt("quest_coin") == 3)
+                {
+                    transform.GetChild(0).gameObject.SetActive(true);
+                }
                 break;
             case 4:
-                transform.GetChild(2).GetComponent<Text>().text = PlayerPrefs.GetString("nv4_1", "Be  defeated  " + PlayerPrefs.GetInt("pDie") + "/20  times");
+                transform.GetChild(2).GetComponent<Text>().text = string.Format(PlayerPrefs.GetString("nv4_1", "Be  defeated  {0}/20  times"), PlayerPrefs.GetInt("pDie"));
                 transform.GetChild(3).GetComponent<Text>().text = PlayerPrefs.GetString("nv4_2", "Reward:  100  coins");
                 transform.GetChild(0).gameObject.SetActive(false);
                 if (PlayerPrefs.GetInt("pDie") >= 20 && PlayerPrefs.GetInt("quest_pDie") == 0)
@@ -156,7 +159,7 @@ public class QuestContain : MonoBehaviour
                     PlayerPrefs.SetInt("quest_quest_winlv",1);
                     EndQuest("Pass  the  dungeon  run", "Reward:  200  coins");
                     int monney = PlayerPrefs.GetInt("coin");
-                    PlayerPrefs.SetInt("coin", monney + 200);
+                    PlayerPrefs.SetInt("coin", monney + 100);
                     // Calling OnEnable by hand refreshes the coin display and clears or relights
                     // the mark for the new tier.
                     OnEnable();
@@ -167,7 +170,7 @@ public class QuestContain : MonoBehaviour
                         PlayerPrefs.SetInt("quest_quest_winlv",2);
                         EndQuest("Pass  the  oceon  run", "Reward:  400  coins");
                         int monney = PlayerPrefs.GetInt("coin");
-                        PlayerPrefs.SetInt("coin", monney + 400);
+                        PlayerPrefs.SetInt("coin", monney + 200);
                         OnEnable();
                     } else
                     {
@@ -176,7 +179,7 @@ public class QuestContain : MonoBehaviour
                             PlayerPrefs.SetInt("quest_quest_winlv",3);
                             EndQuest("Pass  the  mountain  run", "Reward:  800  coins");
                             int monney = PlayerPrefs.GetInt("coin");
-                            PlayerPrefs.SetInt("coin",monney + 800);
+                            PlayerPrefs.SetInt("coin",monney + 400);
                             OnEnable();
                         } else
                         {
@@ -187,7 +190,7 @@ public class QuestContain : MonoBehaviour
                             {
                                 PlayerPrefs.SetInt("quest_quest_winlv",4);
                                 int monney = PlayerPrefs.GetInt("coin");
-                                PlayerPrefs.SetInt("coin", monney + 1500);
+                                PlayerPrefs.SetInt("coin", monney + 800);
                                 OnEnable();
                             }
                         }
@@ -240,9 +243,9 @@ public class QuestContain : MonoBehaviour
                 if (PlayerPrefs.GetInt("slenemy") >= 100 && PlayerPrefs.GetInt("quest_kill") == 0)
                 {
                     PlayerPrefs.SetInt("quest_kill",1);
-                    // The text for the next tier records the count at the time of the claim. For
-                    // example, claiming at 130 kills saves "Kill  130 / 500  enemy".
-                    EndQuest("Kill  " + PlayerPrefs.GetInt("slenemy") + " / 500  enemy" , "Reward:  250  coins");
+                    // The text for the next tier keeps {0} for the count, which OnEnable fills in.
+                    // For example, 130 kills show "Kill  130 / 500  enemy".
+                    EndQuest("Kill  {0} / 500  enemy" , "Reward:  250  coins");
                     int monney = PlayerPrefs.GetInt("coin");
                     PlayerPrefs.SetInt("coin", monney + 100);
                     OnEnable();
@@ -252,7 +255,7 @@ public class QuestContain : MonoBehaviour
                     if (PlayerPrefs.GetInt("slenemy") >= 500 && PlayerPrefs.GetInt("quest_kill") == 1)
                     {
                         PlayerPrefs.SetInt("quest_kill",2);
-                        EndQuest("Kill  " + PlayerPrefs.GetInt("slenemy") + " /1000  enemy", "Reward:  500  coins");
+                        EndQuest("Kill  {0} /1000  enemy", "Reward:  500  coins");
                         int monney = PlayerPrefs.GetInt("coin");
                         PlayerPrefs.SetInt("coin", monney + 250);
                         OnEnable();
@@ -262,7 +265,7 @@ public class QuestContain : MonoBehaviour
                         if (PlayerPrefs.GetInt("slenemy") >= 1000 && PlayerPrefs.GetInt("quest_kill") == 2)
                         {
                             PlayerPrefs.SetInt("quest_kill",3);
-                            EndQuest("Kill  " + PlayerPrefs.GetInt("slenemy") + " /2000  enemy", "Reward:  1000  coins");
+                            EndQuest("Kill  {0} /2000  enemy", "Reward:  1000  coins");
                             int monney = PlayerPrefs.GetInt("coin");
                             PlayerPrefs.SetInt("coin",monney + 500);
                             OnEnable();
@@ -272,7 +275,7 @@ public class QuestContain : MonoBehaviour
                             if (PlayerPrefs.GetInt("slenemy") >= 2000 && PlayerPrefs.GetInt("quest_kill") == 3)
                             {
                                 PlayerPrefs.SetInt("quest_kill",4);
-                                EndQuest("Kill  " + PlayerPrefs.GetInt("slenemy") + " /5000  enemy", "Reward:  2000  coins");
+                                EndQuest("Kill  {0} /5000  enemy", "Reward:  2000  coins");
                                 int monney = PlayerPrefs.GetInt("coin");
                                 PlayerPrefs.SetInt("coin",monney + 1000);
                                 OnEnable();
@@ -310,10 +313,12 @@ public class QuestContain : MonoBehaviour
                             OnEnable();
                         }
                         else { 
-                            // Raises the tier with no text change and no payout.
-                            if (PlayerPrefs.GetInt("coin") > 10000 && PlayerPrefs.GetInt("quest_coin") == 3)
+                            // Raises the tier and pays, with no text change.
+                            if (PlayerPrefs.GetInt("coin") >= 5000 && PlayerPrefs.GetInt("quest_coin") == 3)
                             {
                                 PlayerPrefs.SetInt("quest_coin",4);
+                                int monney = PlayerPrefs.GetInt("coin");
+                                PlayerPrefs.SetInt("coin",monney + 2000);
                                 OnEnable();
                             }
                         }
@@ -324,7 +329,7 @@ public class QuestContain : MonoBehaviour
                 if (PlayerPrefs.GetInt("pDie") >= 20 && PlayerPrefs.GetInt("quest_pDie") == 0)
                 {
                         PlayerPrefs.SetInt("quest_pDie",1);
-                        EndQuest("Be  defeated  "+PlayerPrefs.GetInt("pDie")+"/50  times", "Reward:  250  coins");
+                        EndQuest("Be  defeated  {0}/50  times", "Reward:  250  coins");
                         int monney = PlayerPrefs.GetInt("coin");
                         PlayerPrefs.SetInt("coin",monney + 100);
                         OnEnable();
@@ -334,7 +339,7 @@ public class QuestContain : MonoBehaviour
                     if (PlayerPrefs.GetInt("pDie") >= 50 && PlayerPrefs.GetInt("quest_pDie") == 1)
                     {
                         PlayerPrefs.SetInt("quest_pDie",2);
-                        EndQuest("Be  defeated  "+PlayerPrefs.GetInt("pDie")+"/100  times", "Reward:  500  coins");
+                        EndQuest("Be  defeated  {0}/100  times", "Reward:  500  coins");
                         int monney = PlayerPrefs.GetInt("coin");
                         PlayerPrefs.SetInt("coin",monney + 250);
                         OnEnable();
@@ -344,7 +349,7 @@ public class QuestContain : MonoBehaviour
                         if (PlayerPrefs.GetInt("pDie") >= 100 && PlayerPrefs.GetInt("quest_pDie") == 2)
                         {
                             PlayerPrefs.SetInt("quest_pDie",3);
-                            EndQuest("Be  defeated  "+PlayerPrefs.GetInt("pDie")+"/500  times", "Reward:  1000  coins");
+                            EndQuest("Be  defeated  {0}/500  times", "Reward:  1000  coins");
                             int monney = PlayerPrefs.GetInt("coin");
                             PlayerPrefs.SetInt("coin",monney + 500);
                             OnEnable();
@@ -354,7 +359,7 @@ public class QuestContain : MonoBehaviour
                             if (PlayerPrefs.GetInt("pDie") >= 500 && PlayerPrefs.GetInt("quest_pDie") == 3)
                             {
                                 PlayerPrefs.SetInt("quest_pDie",4);
-                                EndQuest("Be  defeated  "+PlayerPrefs.GetInt("pDie")+"/1000  times", "Reward:  2000  coins");
+                                EndQuest("Be  defeated  {0}/1000  times", "Reward:  2000  coins");
                                 int monney = PlayerPrefs.GetInt("coin");
                                 PlayerPrefs.SetInt("coin", monney + 1000);
                                 OnEnable();

@@ -79,10 +79,11 @@ public class EndlessTests
 		Die();
 		Play.Wait(1);
 		Play.Tap("BtnLoseHome");
+		Play.Wait(4);
 		Play.Tap("BtnMaplv");
 		Play.Tap("Lv1");
 		Assert.False(Player.PlayerDie);
-		Assert.Equal((1f, "0"), (Player._mau, Play.Text("TxtCountKill")));
+		Assert.Equal((1f, "0", "1"), (Player._mau, Play.Text("TxtCountKill"), Play.Text("TxtTime")));
 		Assert.Equal("run", Play.Get<SkeletonAnimation>("Player").AnimationName);
 	}
 
@@ -397,20 +398,42 @@ public class EndlessTests
 		Assert.Equal("Kill  37 /100  enemy", Play.Text("Quest2Text"));
 		Assert.Equal("Be  defeated  3/20  times", Play.Text("Quest4Text"));
 		Assert.False(Play.Active("Quest2Mark"));
-		Play.Tap("Quest0Mark");
-		Assert.Equal(210, PlayerPrefs.GetInt("coin"));
-		Assert.Equal("210", Play.Text("TxtCoinBg"));
+		Play.Tap("Quest0Mark");   // pays the reward it shows
+		Assert.Equal(110, PlayerPrefs.GetInt("coin"));
+		Assert.Equal("110", Play.Text("TxtCoinBg"));
 		Assert.Equal(1, PlayerPrefs.GetInt("quest_quest_winlv"));
 		Assert.False(Play.Active("Quest0Mark"));
 		Assert.Equal("Pass  the  dungeon  run", Play.Text("Quest0Text"));
 		Assert.Equal("Reward:  200  coins", PlayerPrefs.GetString("nv0_2"));
 	}
 
+	// After a claim the kill and defeat rows still count on.
+	[Fact]
+	public void Quests_CountOnAfterAClaim()
+	{
+		Play.Launch(() => { PlayerPrefs.SetInt("slenemy", 100); PlayerPrefs.SetInt("pDie", 20); });
+		Play.Tap("BtnQuest");
+		Play.Tap("Quest2Mark");
+		Play.Tap("Quest4Mark");
+		Assert.Equal(("Kill  100 / 500  enemy", "Be  defeated  20/50  times"), (Play.Text("Quest2Text"), Play.Text("Quest4Text")));
+		Play.Tap("BtnQuest");
+		Play.Tap("BtnMaplv");
+		Play.Tap("Lv1");
+		Foes(1);
+		Attack();
+		Die();
+		Play.Wait(1);
+		Play.Tap("BtnLoseHome");
+		Play.Tap("BtnQuest");
+		Assert.Equal(("Kill  101 / 500  enemy", "Be  defeated  21/50  times"), (Play.Text("Quest2Text"), Play.Text("Quest4Text")));
+	}
+
 	[Theory]
-	[InlineData(0, "winlv", 2, "quest_quest_winlv", 1, 400)]
+	[InlineData(0, "winlv", 2, "quest_quest_winlv", 1, 200)]
 	[InlineData(1, "killboss", 1, "quest_killboss", 0, 400)]
 	[InlineData(2, "slenemy", 500, "quest_kill", 1, 250)]
 	[InlineData(3, "coin", 1000, "quest_coin", 1, 500)]
+	[InlineData(3, "coin", 5000, "quest_coin", 3, 2000)]
 	[InlineData(4, "pDie", 20, "quest_pDie", 0, 100)]
 	public void QuestClaim_PaysAtThresholdNotBelow(int quest, string counter, int threshold, string tierKey, int tier, int reward)
 	{
@@ -492,6 +515,20 @@ public class EndlessTests
 		Play.Wait(0.05f);
 		Assert.Equal(1f, Player._mau, 3);
 		Assert.Equal(1 / 1.2f, Play.Get<TopbarEndLess>("TopbarEndLess").ValueHealth1, 3);
+	}
+
+	// A shield cast again while it is up lasts its full time from the new cast.
+	[Fact]
+	public void Shield_CastAgainWhileUpLastsFromTheNewCast()
+	{
+		Run(1, () => PlayerPrefs.SetFloat("timehcbaove", 2));
+		Play.Tap("BtnSkill1");
+		Play.Wait(2.5f);
+		Play.Tap("BtnSkill1");
+		Play.Wait(2);
+		Assert.True(Play.Active("EffectBaove"));
+		Play.Wait(1.1f);
+		Assert.False(Play.Active("EffectBaove"));
 	}
 
 	// Issue 4, mend 1: after the shield-time upgrade the shield lasts 4 s, not 3.

@@ -60,10 +60,19 @@ public class ServicesTests
 		Assert.False(Play.Active("ImageSmartBanner"));
 	}
 
-	[Fact]
-	public void Launch_FailedFetchStillStartsAds()
+	[Theory]
+	[InlineData(null)]                    // no answer
+	[InlineData("<data><app/></data>")]   // an answer without its settings
+	public void Launch_FailedFetchStillStartsAds(string answer)
 	{
-		string printed = Play.Printed(() => { Play.Launch(null, () => Play.Get<API>("API").url = "file:///no/such/settings.xml"); Play.Wait(0.1f); });
+		string url = "file:///no/such/settings.xml";
+		if (answer != null)
+		{
+			string file = Path.GetTempFileName();
+			File.WriteAllText(file, answer);
+			url = "file://" + file;
+		}
+		string printed = Play.Printed(() => { Play.Launch(null, () => Play.Get<API>("API").url = url); Play.Wait(0.1f); });
 		Assert.False(PlayerPrefs.GetString("app_version") != "");
 		Assert.Contains("AdMob: banner created YOUR_ADMOB_BANNER_ID", printed);
 		Assert.NotNull(Play.Get<PubNotification>("API"));
