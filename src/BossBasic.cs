@@ -69,7 +69,7 @@ public class BossBasic : MonoBehaviour
 
 	public virtual void Update()
 	{
-		posBoss = base.transform.position;
+		posBoss = transform.position;
 	}
 
 	/// <summary>
@@ -182,7 +182,7 @@ public class BossBasic : MonoBehaviour
 			{
 				if (material != null)
 				{
-					material.color = new Color(1f, 1f, 1f, 1f);
+					material.color = Color.white;
 				}
 				yield break;
 			}
@@ -190,7 +190,7 @@ public class BossBasic : MonoBehaviour
 			{
 				if (material != null)
 				{
-					material.color = new Color(1f, 1f, 1f, 1f);
+					material.color = Color.white;
 				}
 			}
 			else if (material != null)

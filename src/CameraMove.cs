@@ -15,6 +15,6 @@ public class CameraMove : MonoBehaviour
 	/// </summary>
 	private void Update()
 	{
-		base.transform.position = Vector3.Lerp(base.transform.position, PlayerBoss.transform.position, Time.deltaTime * speed);
+		transform.position = Vector3.Lerp(transform.position, PlayerBoss.transform.position, Time.deltaTime * speed);
 	}
 }

@@ -8,12 +8,12 @@ public class EffectAnchorBottom : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		RaycastHit2D[] hits = Physics2D.RaycastAll(base.transform.position, Vector2.down, 10f);
+		RaycastHit2D[] hits = Physics2D.RaycastAll(transform.position, Vector2.down, 10f);
 		foreach (RaycastHit2D hit in hits)
 		{
 			if (hit.collider.name == "Ground0")
 			{
-				base.transform.position = hit.point;
+				transform.position = hit.point;
 			}
 		}
 	}

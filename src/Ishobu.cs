@@ -64,15 +64,15 @@ public class Ishobu : BossBasic
 		// player, and FlipX true means the player is to the right.
 		if (!attack)
 		{
-			if (MainBossPlayer.Ins.pos_Player.x < base.transform.position.x)
+			if (MainBossPlayer.Ins.pos_Player.x < transform.position.x)
 			{
 				skeleton.Skeleton.FlipX = false;
-				base.transform.position = Vector3.Lerp(base.transform.position, new Vector3(MainBossPlayer.Ins.pos_Player.x + 3f, MainBossPlayer.Ins.pos_Player.y, MainBossPlayer.Ins.pos_Player.z), speed * Time.deltaTime);
+				transform.position = Vector3.Lerp(transform.position, new Vector3(MainBossPlayer.Ins.pos_Player.x + 3f, MainBossPlayer.Ins.pos_Player.y, MainBossPlayer.Ins.pos_Player.z), speed * Time.deltaTime);
 			}
-			else if (MainBossPlayer.Ins.pos_Player.x > base.transform.position.x)
+			else if (MainBossPlayer.Ins.pos_Player.x > transform.position.x)
 			{
 				skeleton.Skeleton.FlipX = true;
-				base.transform.position = Vector3.Lerp(base.transform.position, new Vector3(MainBossPlayer.Ins.pos_Player.x - 3f, MainBossPlayer.Ins.pos_Player.y, MainBossPlayer.Ins.pos_Player.z), speed * Time.deltaTime);
+				transform.position = Vector3.Lerp(transform.position, new Vector3(MainBossPlayer.Ins.pos_Player.x - 3f, MainBossPlayer.Ins.pos_Player.y, MainBossPlayer.Ins.pos_Player.z), speed * Time.deltaTime);
 			}
 			skeleton.loop = true;
 			skeleton.AnimationName = movevithu;
@@ -169,7 +169,7 @@ public class Ishobu : BossBasic
 			pos = new Vector3(-3f, 2f, 0f);
 			filpx = false;
 		}
-		Transform bom = PoolManager.Pools["poolboss"].Spawn(ShukakuEffectBom, base.transform.position + pos, Quaternion.identity);
+		Transform bom = PoolManager.Pools["poolboss"].Spawn(ShukakuEffectBom, transform.position + pos, Quaternion.identity);
 		bom.transform.localScale = Vector3.one * 0.2f;
 		ShortcutExtensions.DOScale(bom.transform, Vector3.one * 6f, 3f);
 		yield return new WaitForSeconds(2f);
@@ -204,19 +204,19 @@ public class Ishobu : BossBasic
 		RaycastHit2D target;
 		if (skeleton.Skeleton.FlipX)
 		{
-			temp = PoolManager.Pools["Effect"].Spawn(EffectDanhthuong, base.transform.position + new Vector3(2f, 1f, 0f), Quaternion.identity).gameObject;
-			temp2 = PoolManager.Pools["Effect"].Spawn(EffectDanhthuong, base.transform.position + new Vector3(0f, 1f, 0f), Quaternion.identity).gameObject;
+			temp = PoolManager.Pools["Effect"].Spawn(EffectDanhthuong, transform.position + new Vector3(2f, 1f, 0f), Quaternion.identity).gameObject;
+			temp2 = PoolManager.Pools["Effect"].Spawn(EffectDanhthuong, transform.position + new Vector3(0f, 1f, 0f), Quaternion.identity).gameObject;
 			temp.transform.localScale = new Vector3(-2.5f, 2.5f, 2.5f);
 			temp2.transform.localScale = new Vector3(-2.5f, 2.5f, 2.5f);
-			target = Physics2D.CircleCast(base.transform.position + new Vector3(1f, 1f, 0f), 4f, Vector2.zero, 0f, (int)MainBossPlayer.Ins.LayerPlayer);
+			target = Physics2D.CircleCast(transform.position + new Vector3(1f, 1f, 0f), 4f, Vector2.zero, 0f, MainBossPlayer.Ins.LayerPlayer);
 		}
 		else
 		{
-			temp = PoolManager.Pools["Effect"].Spawn(EffectDanhthuong, base.transform.position + new Vector3(-2f, 1f, 0f), Quaternion.identity).gameObject;
-			temp2 = PoolManager.Pools["Effect"].Spawn(EffectDanhthuong, base.transform.position + new Vector3(0f, 1f, 0f), Quaternion.identity).gameObject;
+			temp = PoolManager.Pools["Effect"].Spawn(EffectDanhthuong, transform.position + new Vector3(-2f, 1f, 0f), Quaternion.identity).gameObject;
+			temp2 = PoolManager.Pools["Effect"].Spawn(EffectDanhthuong, transform.position + new Vector3(0f, 1f, 0f), Quaternion.identity).gameObject;
 			temp.transform.localScale = new Vector3(2.5f, 2.5f, 2.5f);
 			temp2.transform.localScale = new Vector3(2.5f, 2.5f, 2.5f);
-			target = Physics2D.CircleCast(base.transform.position + new Vector3(-1f, 1f, 0f), 4f, Vector2.zero, 0f, (int)MainBossPlayer.Ins.LayerPlayer);
+			target = Physics2D.CircleCast(transform.position + new Vector3(-1f, 1f, 0f), 4f, Vector2.zero, 0f, MainBossPlayer.Ins.LayerPlayer);
 		}
 		if (target.collider != null)
 		{
@@ -245,13 +245,13 @@ public class Ishobu : BossBasic
 			// Targets the player's feet at cast time; later player movement is not tracked.
 			Vector3 post = MainBossPlayer.Ins.pos_Player + new Vector3(0f, -1f, 0f);
 			GameObject temp = PoolManager.Pools["poolboss"].Spawn(wariningn, post, Quaternion.identity).gameObject;
-			temp.transform.localScale = new Vector3(1f, 1f, 1f);
+			temp.transform.localScale = Vector3.one;
 			yield return new WaitForSeconds(0.4f);
-			GameObject b = PoolManager.Pools["poolboss"].Spawn(waterbomb, post, Quaternion.identity).gameObject;
+			PoolManager.Pools["poolboss"].Spawn(waterbomb, post, Quaternion.identity);
 			yield return new WaitForSeconds(0.4f);
-			GameObject b2 = PoolManager.Pools["poolboss"].Spawn(waterbomb, post, Quaternion.identity).gameObject;
+			PoolManager.Pools["poolboss"].Spawn(waterbomb, post, Quaternion.identity);
 			yield return new WaitForSeconds(0.4f);
-			GameObject b3 = PoolManager.Pools["poolboss"].Spawn(waterbomb, post, Quaternion.identity).gameObject;
+			PoolManager.Pools["poolboss"].Spawn(waterbomb, post, Quaternion.identity);
 			PoolManager.Pools["poolboss"].Despawn(temp.transform);
 			if (!ManagerControllBoss.Instance._check_win)
 			{
@@ -280,9 +280,9 @@ public class Ishobu : BossBasic
 			GameObject temp3 = PoolManager.Pools["poolboss"].Spawn(wariningn, post + Vector3.left * 6f, Quaternion.identity).gameObject;
 			temp3.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 			yield return new WaitForSeconds(0.8f);
-			GameObject b = PoolManager.Pools["poolboss"].Spawn(waterbomb2, post + Vector3.right * 6f, Quaternion.identity).gameObject;
-			GameObject b2 = PoolManager.Pools["poolboss"].Spawn(waterbomb2, post + Vector3.left * 6f, Quaternion.identity).gameObject;
-			GameObject b3 = PoolManager.Pools["poolboss"].Spawn(waterbomb2, post, Quaternion.identity).gameObject;
+			PoolManager.Pools["poolboss"].Spawn(waterbomb2, post + Vector3.right * 6f, Quaternion.identity);
+			PoolManager.Pools["poolboss"].Spawn(waterbomb2, post + Vector3.left * 6f, Quaternion.identity);
+			PoolManager.Pools["poolboss"].Spawn(waterbomb2, post, Quaternion.identity);
 			yield return new WaitForSeconds(0.4f);
 			PoolManager.Pools["poolboss"].Despawn(temp.transform);
 			PoolManager.Pools["poolboss"].Despawn(temp2.transform);

@@ -196,9 +196,9 @@ public class MainBossPlayer : MonoBehaviour
 		ImgSkill1.GetComponent<ButtonAttacSkill>().Skill = UpgradeBoss.Instance.LstChoosed[0].Skill;
 		ImgSkill2.GetComponent<ButtonAttacSkill>().Skill = UpgradeBoss.Instance.LstChoosed[1].Skill;
 		ImgSkill3.GetComponent<ButtonAttacSkill>().Skill = UpgradeBoss.Instance.LstChoosed[2].Skill;
-		ImgSkill1.GetComponent<ETCButton>().normalSprite = (ImgSkill1.GetComponent<ETCButton>().pressedSprite = UpgradeBoss.Instance.Sprites[UpgradeBoss.Instance.LstChoosed[0].Skill]);
-		ImgSkill2.GetComponent<ETCButton>().normalSprite = (ImgSkill2.GetComponent<ETCButton>().pressedSprite = UpgradeBoss.Instance.Sprites[UpgradeBoss.Instance.LstChoosed[1].Skill]);
-		ImgSkill3.GetComponent<ETCButton>().normalSprite = (ImgSkill3.GetComponent<ETCButton>().pressedSprite = UpgradeBoss.Instance.Sprites[UpgradeBoss.Instance.LstChoosed[2].Skill]);
+		ImgSkill1.GetComponent<ETCButton>().normalSprite = ImgSkill1.GetComponent<ETCButton>().pressedSprite = UpgradeBoss.Instance.Sprites[UpgradeBoss.Instance.LstChoosed[0].Skill];
+		ImgSkill2.GetComponent<ETCButton>().normalSprite = ImgSkill2.GetComponent<ETCButton>().pressedSprite = UpgradeBoss.Instance.Sprites[UpgradeBoss.Instance.LstChoosed[1].Skill];
+		ImgSkill3.GetComponent<ETCButton>().normalSprite = ImgSkill3.GetComponent<ETCButton>().pressedSprite = UpgradeBoss.Instance.Sprites[UpgradeBoss.Instance.LstChoosed[2].Skill];
 		ImgSkill1.sprite = UpgradeBoss.Instance.Sprites[UpgradeBoss.Instance.LstChoosed[0].Skill];
 		ImgSkill2.sprite = UpgradeBoss.Instance.Sprites[UpgradeBoss.Instance.LstChoosed[1].Skill];
 		ImgSkill3.sprite = UpgradeBoss.Instance.Sprites[UpgradeBoss.Instance.LstChoosed[2].Skill];
@@ -294,7 +294,7 @@ public class MainBossPlayer : MonoBehaviour
 		LimitY = bgsize.y / 2f - Camera.main.orthographicSize;
 		LimitX = bgsize.x / 2f - Camera.main.aspect * Camera.main.orthographicSize;
 		spriteRight = false;
-		PlayerScale = base.transform.localScale;
+		PlayerScale = transform.localScale;
 	}
 
 	private void Update()
@@ -302,8 +302,8 @@ public class MainBossPlayer : MonoBehaviour
 		// A box of 0.01 with zero cast direction works as an overlap test at GroundCheck. The
 		// 180-degree angle leaves a square unchanged, and any collider on LayerCheck there counts
 		// as ground.
-		_isGround = (bool)Physics2D.BoxCast(GroundCheck.position, _checkSize, 180f, Vector2.zero, 0.1f, LayerCheck);
-		pos_Player = base.transform.position;
+		_isGround = Physics2D.BoxCast(GroundCheck.position, _checkSize, 180f, Vector2.zero, 0.1f, LayerCheck);
+		pos_Player = transform.position;
 		if (_isGround)
 		{
 			BongPlayer.SetActive(true);
@@ -315,13 +315,13 @@ public class MainBossPlayer : MonoBehaviour
 		InputKey();
 		UpdateCameraPos();
 		// This runs after the camera update, every frame, and holds x between pGiu and pGiu2.
-		if (base.transform.position.x <= pGiu.transform.position.x)
+		if (transform.position.x <= pGiu.transform.position.x)
 		{
-			base.transform.position = new Vector3(pGiu.transform.position.x, base.transform.position.y, base.transform.position.z);
+			transform.position = new Vector3(pGiu.transform.position.x, transform.position.y, transform.position.z);
 		}
-		else if (base.transform.position.x >= pGiu2.transform.position.x)
+		else if (transform.position.x >= pGiu2.transform.position.x)
 		{
-			base.transform.position = new Vector3(pGiu2.transform.position.x, base.transform.position.y, base.transform.position.z);
+			transform.position = new Vector3(pGiu2.transform.position.x, transform.position.y, transform.position.z);
 		}
 	}
 
@@ -334,40 +334,40 @@ public class MainBossPlayer : MonoBehaviour
 
 	private void UpdateCameraPos()
 	{
-		Vector2 vector = BossBasic.Instance.transform.position;
-		Vector2 vector2 = base.transform.position;
-		Transform transform = Camera.main.transform;
-		Vector3 result = transform.position;
+		Vector2 bossPosition = BossBasic.Instance.transform.position;
+		Vector2 playerPosition = transform.position;
+		Transform cameraTransform = Camera.main.transform;
+		Vector3 target = cameraTransform.position;
 		// The camera only moves once the player is more than 3 units from the boss horizontally.
 		// It then sits 3 units from the player toward the boss. For example, boss at 10 and player
 		// at 2 give a target x of 5.
-		if (vector2.x < vector.x && -vector2.x + vector.x > 3f)
+		if (playerPosition.x < bossPosition.x && -playerPosition.x + bossPosition.x > 3f)
 		{
-			result = new Vector3(vector2.x + 3f, transform.position.y, transform.position.z);
+			target = new Vector3(playerPosition.x + 3f, cameraTransform.position.y, cameraTransform.position.z);
 		}
-		else if (vector2.x - vector.x > 3f)
+		else if (playerPosition.x - bossPosition.x > 3f)
 		{
-			result = new Vector3(vector2.x - 3f, transform.position.y, transform.position.z);
+			target = new Vector3(playerPosition.x - 3f, cameraTransform.position.y, cameraTransform.position.z);
 		}
-		if (result.x > LimitX)
+		if (target.x > LimitX)
 		{
-			result.x = LimitX;
+			target.x = LimitX;
 		}
-		else if (result.x < 0f - LimitX)
+		else if (target.x < -LimitX)
 		{
-			result.x = 0f - LimitX + 1f;
+			target.x = -LimitX + 1f;
 		}
-		if (result.y > LimitY)
+		if (target.y > LimitY)
 		{
-			result.y = LimitY;
+			target.y = LimitY;
 		}
-		else if (result.y < 0f - LimitY)
+		else if (target.y < -LimitY)
 		{
-			result.y = 0f - LimitY - 1f;
+			target.y = -LimitY - 1f;
 		}
 		// Each frame covers the fraction deltaTime * speedcamera of the remaining distance. Lerp
 		// clamps t, so a product of 1 or more snaps straight to the target.
-		transform.position = Vector3.Lerp(transform.position, result, Time.deltaTime * speedcamera);
+		cameraTransform.position = Vector3.Lerp(cameraTransform.position, target, Time.deltaTime * speedcamera);
 	}
 
 	private void FixedUpdate()
@@ -381,10 +381,10 @@ public class MainBossPlayer : MonoBehaviour
 		veclocity = _rigidbody2D.velocity;
 		if (btn_Left_bool)
 		{
-			veclocity.x = 0f - speedmove;
+			veclocity.x = -speedmove;
 			_rigidbody2D.gravityScale = 8f;
 			// spriteRight is set to true when moving left. The attacks read it to aim to the left.
-			base.transform.localScale = new Vector3(-PlayerScale.x, PlayerScale.y, PlayerScale.z);
+			transform.localScale = new Vector3(-PlayerScale.x, PlayerScale.y, PlayerScale.z);
 			spriteRight = true;
 		}
 		else if (btn_Right_bool)
@@ -393,7 +393,7 @@ public class MainBossPlayer : MonoBehaviour
 			_rigidbody2D.gravityScale = 8f;
 			if (spriteRight)
 			{
-				base.transform.localScale = new Vector3(PlayerScale.x, PlayerScale.y, PlayerScale.z);
+				transform.localScale = new Vector3(PlayerScale.x, PlayerScale.y, PlayerScale.z);
 				spriteRight = false;
 			}
 		}
@@ -534,36 +534,36 @@ public class MainBossPlayer : MonoBehaviour
 		ani.AnimationName = attack;
 		if (!spriteRight)
 		{
-			PoolManager.Pools["vukhi"].Spawn(EffectDanhthuong, base.transform.position + new Vector3(1f, 2f), Quaternion.identity).GetComponent<SpriteRenderer>().flipX = false;
+			PoolManager.Pools["vukhi"].Spawn(EffectDanhthuong, transform.position + new Vector3(1f, 2f), Quaternion.identity).GetComponent<SpriteRenderer>().flipX = false;
 			// A zero-distance CircleCast acts as an overlap check. It uses radius 2, centred 1
 			// unit ahead and 1 up, and tests the boss and the spirits separately.
-			RaycastHit2D raycastHit2D = Physics2D.CircleCast(base.transform.position + new Vector3(1f, 1f, 0f), 2f, Vector2.zero, 0f, BossMask);
-			RaycastHit2D raycastHit2D2 = Physics2D.CircleCast(base.transform.position + new Vector3(1f, 1f, 0f), 2f, Vector2.zero, 0f, LinhHonMask);
-			if (raycastHit2D.collider != null)
+			RaycastHit2D bossHit = Physics2D.CircleCast(transform.position + new Vector3(1f, 1f, 0f), 2f, Vector2.zero, 0f, BossMask);
+			RaycastHit2D spiritHit = Physics2D.CircleCast(transform.position + new Vector3(1f, 1f, 0f), 2f, Vector2.zero, 0f, LinhHonMask);
+			if (bossHit.collider != null)
 			{
 				// Each melee hit takes 0.02 from the boss.
 				BossBasic.Instance.XuLyMau(-0.02f);
 			}
-			if (raycastHit2D2.collider != null)
+			if (spiritHit.collider != null)
 			{
-				PoolManager.Pools["Effect"].Spawn(EffectNoLinhHon, raycastHit2D2.transform.position, Quaternion.identity);
+				PoolManager.Pools["Effect"].Spawn(EffectNoLinhHon, spiritHit.transform.position, Quaternion.identity);
 				// Only the first spirit found by the cast is removed.
-				PoolManager.Pools["poolboss"].Despawn(raycastHit2D2.transform);
+				PoolManager.Pools["poolboss"].Despawn(spiritHit.transform);
 			}
 		}
 		else
 		{
-			PoolManager.Pools["vukhi"].Spawn(EffectDanhthuong, base.transform.position + new Vector3(-1f, 2f), Quaternion.identity).GetComponent<SpriteRenderer>().flipX = true;
-			RaycastHit2D raycastHit2D3 = Physics2D.CircleCast(base.transform.position + new Vector3(-1f, 1f, 0f), 2f, Vector2.zero, 0f, BossMask);
-			RaycastHit2D raycastHit2D4 = Physics2D.CircleCast(base.transform.position + new Vector3(-1f, 1f, 0f), 2f, Vector2.zero, 0f, LinhHonMask);
-			if (raycastHit2D3.collider != null)
+			PoolManager.Pools["vukhi"].Spawn(EffectDanhthuong, transform.position + new Vector3(-1f, 2f), Quaternion.identity).GetComponent<SpriteRenderer>().flipX = true;
+			RaycastHit2D bossHit = Physics2D.CircleCast(transform.position + new Vector3(-1f, 1f, 0f), 2f, Vector2.zero, 0f, BossMask);
+			RaycastHit2D spiritHit = Physics2D.CircleCast(transform.position + new Vector3(-1f, 1f, 0f), 2f, Vector2.zero, 0f, LinhHonMask);
+			if (bossHit.collider != null)
 			{
 				BossBasic.Instance.XuLyMau(-0.02f);
 			}
-			if (raycastHit2D4.collider != null)
+			if (spiritHit.collider != null)
 			{
-				PoolManager.Pools["Effect"].Spawn(EffectNoLinhHon, raycastHit2D4.transform.position, Quaternion.identity);
-				PoolManager.Pools["poolboss"].Despawn(raycastHit2D4.transform);
+				PoolManager.Pools["Effect"].Spawn(EffectNoLinhHon, spiritHit.transform.position, Quaternion.identity);
+				PoolManager.Pools["poolboss"].Despawn(spiritHit.transform);
 			}
 		}
 		// This flag blocks a new attack and the move buttons for 0.25 s.
@@ -624,11 +624,11 @@ public class MainBossPlayer : MonoBehaviour
 		yield return new WaitForSeconds(0.4f);
 		if (!spriteRight)
 		{
-			PoolManager.Pools["vukhi"].Spawn(DamDat, base.transform.position + new Vector3(3f, 0f, 0f), Quaternion.identity);
+			PoolManager.Pools["vukhi"].Spawn(DamDat, transform.position + new Vector3(3f, 0f, 0f), Quaternion.identity);
 		}
 		else
 		{
-			PoolManager.Pools["vukhi"].Spawn(DamDat, base.transform.position + new Vector3(-3f, 0f, 0f), Quaternion.identity);
+			PoolManager.Pools["vukhi"].Spawn(DamDat, transform.position + new Vector3(-3f, 0f, 0f), Quaternion.identity);
 		}
 		yield return new WaitForSeconds(1f);
 		ani.loop = true;
@@ -652,20 +652,20 @@ public class MainBossPlayer : MonoBehaviour
 			{
 				// Three projectiles are spawned in a diagonal stack, each pushed with the same
 				// horizontal force.
-				PoolManager.Pools["vukhi"].Spawn(PhiTieu, base.transform.position + new Vector3(2f, 1.6f, 0f), Quaternion.identity).GetComponent<Rigidbody2D>()
+				PoolManager.Pools["vukhi"].Spawn(PhiTieu, transform.position + new Vector3(2f, 1.6f, 0f), Quaternion.identity).GetComponent<Rigidbody2D>()
 					.AddForce(_vecPhiRight);
-				PoolManager.Pools["vukhi"].Spawn(PhiTieu, base.transform.position + new Vector3(1f, 1.2f, 0f), Quaternion.identity).GetComponent<Rigidbody2D>()
+				PoolManager.Pools["vukhi"].Spawn(PhiTieu, transform.position + new Vector3(1f, 1.2f, 0f), Quaternion.identity).GetComponent<Rigidbody2D>()
 					.AddForce(_vecPhiRight);
-				PoolManager.Pools["vukhi"].Spawn(PhiTieu, base.transform.position + new Vector3(0f, 0.8f, 0f), Quaternion.identity).GetComponent<Rigidbody2D>()
+				PoolManager.Pools["vukhi"].Spawn(PhiTieu, transform.position + new Vector3(0f, 0.8f, 0f), Quaternion.identity).GetComponent<Rigidbody2D>()
 					.AddForce(_vecPhiRight);
 			}
 			else
 			{
-				PoolManager.Pools["vukhi"].Spawn(PhiTieu, base.transform.position + new Vector3(-2f, 1.6f, 0f), Quaternion.identity).GetComponent<Rigidbody2D>()
+				PoolManager.Pools["vukhi"].Spawn(PhiTieu, transform.position + new Vector3(-2f, 1.6f, 0f), Quaternion.identity).GetComponent<Rigidbody2D>()
 					.AddForce(_vecPhiLeft);
-				PoolManager.Pools["vukhi"].Spawn(PhiTieu, base.transform.position + new Vector3(-1f, 1.2f, 0f), Quaternion.identity).GetComponent<Rigidbody2D>()
+				PoolManager.Pools["vukhi"].Spawn(PhiTieu, transform.position + new Vector3(-1f, 1.2f, 0f), Quaternion.identity).GetComponent<Rigidbody2D>()
 					.AddForce(_vecPhiLeft);
-				PoolManager.Pools["vukhi"].Spawn(PhiTieu, base.transform.position + new Vector3(-0f, 0.8f, 0f), Quaternion.identity).GetComponent<Rigidbody2D>()
+				PoolManager.Pools["vukhi"].Spawn(PhiTieu, transform.position + new Vector3(-0f, 0.8f, 0f), Quaternion.identity).GetComponent<Rigidbody2D>()
 					.AddForce(_vecPhiLeft);
 			}
 			_phitieu_bool = true;
@@ -702,16 +702,16 @@ public class MainBossPlayer : MonoBehaviour
 			ani.AnimationName = skillphanthan;
 			// Integer Random.Range excludes the maximum, so this offset is 5 to 8 units from the
 			// boss.
-			int num = Random.Range(5, 9);
-			PoolManager.Pools["Effect"].Spawn(EffectPhanThan, BossBasic.Instance.posBoss + new Vector3(num, 0f, 0f), Quaternion.identity);
-			PoolManager.Pools["vukhi"].Spawn(PhanThan, BossBasic.Instance.posBoss + new Vector3(num, 0f, 0f), Quaternion.identity);
-			int num2 = Random.Range(-4, -10);
-			PoolManager.Pools["Effect"].Spawn(EffectPhanThan, BossBasic.Instance.posBoss + new Vector3(num2, 0f, 0f), Quaternion.identity);
-			PoolManager.Pools["vukhi"].Spawn(PhanThan, BossBasic.Instance.posBoss + new Vector3(num2, 0f, 0f), Quaternion.identity);
+			int rightOffset = Random.Range(5, 9);
+			PoolManager.Pools["Effect"].Spawn(EffectPhanThan, BossBasic.Instance.posBoss + new Vector3(rightOffset, 0f, 0f), Quaternion.identity);
+			PoolManager.Pools["vukhi"].Spawn(PhanThan, BossBasic.Instance.posBoss + new Vector3(rightOffset, 0f, 0f), Quaternion.identity);
+			int leftOffset = Random.Range(-4, -10);
+			PoolManager.Pools["Effect"].Spawn(EffectPhanThan, BossBasic.Instance.posBoss + new Vector3(leftOffset, 0f, 0f), Quaternion.identity);
+			PoolManager.Pools["vukhi"].Spawn(PhanThan, BossBasic.Instance.posBoss + new Vector3(leftOffset, 0f, 0f), Quaternion.identity);
 			// This offset is 4 to 9 units from the boss.
-			int num3 = Random.Range(4, 10);
-			PoolManager.Pools["Effect"].Spawn(EffectPhanThan, BossBasic.Instance.posBoss + new Vector3(num3, 0f, 0f), Quaternion.identity);
-			PoolManager.Pools["vukhi"].Spawn(PhanThan, BossBasic.Instance.posBoss + new Vector3(num3, 0f, 0f), Quaternion.identity);
+			int rightOffset2 = Random.Range(4, 10);
+			PoolManager.Pools["Effect"].Spawn(EffectPhanThan, BossBasic.Instance.posBoss + new Vector3(rightOffset2, 0f, 0f), Quaternion.identity);
+			PoolManager.Pools["vukhi"].Spawn(PhanThan, BossBasic.Instance.posBoss + new Vector3(rightOffset2, 0f, 0f), Quaternion.identity);
 			StopCoroutine("boolPhanthan");
 			StartCoroutine("boolPhanthan");
 		}
@@ -744,14 +744,14 @@ public class MainBossPlayer : MonoBehaviour
 			ani.AnimationName = skillluot;
 			if (!spriteRight)
 			{
-				PoolManager.Pools["Effect"].Spawn(EffectLuot, base.transform.position, Quaternion.identity).localScale = new Vector3(-2f, 2f, 2f);
+				PoolManager.Pools["Effect"].Spawn(EffectLuot, transform.position, Quaternion.identity).localScale = new Vector3(-2f, 2f, 2f);
 				// A dash runs at 16 units/s for 0.6 s, about 9.6 units. FixedUpdate skips input
 				// while _luot_bool is set.
 				_rigidbody2D.velocity = new Vector2(16f, 0f);
 			}
 			else
 			{
-				PoolManager.Pools["Effect"].Spawn(EffectLuot, base.transform.position, Quaternion.identity).localScale = new Vector3(2f, 2f, 2f);
+				PoolManager.Pools["Effect"].Spawn(EffectLuot, transform.position, Quaternion.identity).localScale = new Vector3(2f, 2f, 2f);
 				_rigidbody2D.velocity = new Vector2(-16f, 0f);
 			}
 			StartCoroutine(boolluot());
@@ -762,7 +762,7 @@ public class MainBossPlayer : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.6f);
 		// The dash ends with a hard stop rather than by slowing down.
-		_rigidbody2D.velocity = new Vector2(0f, 0f);
+		_rigidbody2D.velocity = Vector2.zero;
 		ani.loop = true;
 		if (!btn_Left_bool && !btn_Right_bool && !ManagerControllBoss.Instance._check_lose)
 		{
@@ -784,12 +784,12 @@ public class MainBossPlayer : MonoBehaviour
 		SoundManagerController.Instance.PlaySound(SoundManagerController.Instance.untill);
 		if (!spriteRight)
 		{
-			PoolManager.Pools["vukhi"].Spawn(RasenganBoss, base.transform.position + new Vector3(1f, 2f), Quaternion.identity).GetComponent<Rigidbody2D>()
+			PoolManager.Pools["vukhi"].Spawn(RasenganBoss, transform.position + new Vector3(1f, 2f), Quaternion.identity).GetComponent<Rigidbody2D>()
 				.AddForce(new Vector2(1000f, 0f));
 		}
 		else
 		{
-			PoolManager.Pools["vukhi"].Spawn(RasenganBoss, base.transform.position + new Vector3(-0f, 2f), Quaternion.identity).GetComponent<Rigidbody2D>()
+			PoolManager.Pools["vukhi"].Spawn(RasenganBoss, transform.position + new Vector3(-0f, 2f), Quaternion.identity).GetComponent<Rigidbody2D>()
 				.AddForce(new Vector2(-1000f, 0f));
 		}
 		_rasengan_bool = true;
