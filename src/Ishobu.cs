@@ -44,7 +44,7 @@ public class Ishobu : BossBasic
 
 	private int count;
 
-	private int random;
+	private int nextInCycle;
 
 	public override void OnEnable()
 	{
@@ -107,25 +107,25 @@ public class Ishobu : BossBasic
 		if (count >= 3)
 		{
 			count = 0;
-			if (random == 0)
+			if (nextInCycle == 0)
 			{
 				attackType = 0;
-				random = 1;
+				nextInCycle = 1;
 			}
-			else if (random == 1)
+			else if (nextInCycle == 1)
 			{
 				attackType = 1;
-				random = 2;
+				nextInCycle = 2;
 			}
-			else if (random == 2)
+			else if (nextInCycle == 2)
 			{
 				attackType = 2;
-				random = 3;
+				nextInCycle = 3;
 			}
-			else if (random == 3)
+			else if (nextInCycle == 3)
 			{
 				attackType = 3;
-				random = 0;
+				nextInCycle = 0;
 			}
 		}
 		if (attackType == 0)

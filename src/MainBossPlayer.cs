@@ -72,7 +72,7 @@ public class MainBossPlayer : MonoBehaviour
 	private float LimitX;
 
 	private Vector2 bgsize;
-	private bool spriteRight;
+	private bool facingLeft;
 
 	private Vector3 PlayerScale;
 
@@ -293,7 +293,7 @@ public class MainBossPlayer : MonoBehaviour
 		// - 8.9 = 11.1.
 		LimitY = bgsize.y / 2f - Camera.main.orthographicSize;
 		LimitX = bgsize.x / 2f - Camera.main.aspect * Camera.main.orthographicSize;
-		spriteRight = false;
+		facingLeft = false;
 		PlayerScale = transform.localScale;
 	}
 
@@ -383,18 +383,18 @@ public class MainBossPlayer : MonoBehaviour
 		{
 			veclocity.x = -speedmove;
 			_rigidbody2D.gravityScale = 8f;
-			// spriteRight is set to true when moving left. The attacks read it to aim to the left.
+			// The attacks read facingLeft to aim to the left.
 			transform.localScale = new Vector3(-PlayerScale.x, PlayerScale.y, PlayerScale.z);
-			spriteRight = true;
+			facingLeft = true;
 		}
 		else if (btn_Right_bool)
 		{
 			veclocity.x = speedmove;
 			_rigidbody2D.gravityScale = 8f;
-			if (spriteRight)
+			if (facingLeft)
 			{
 				transform.localScale = new Vector3(PlayerScale.x, PlayerScale.y, PlayerScale.z);
-				spriteRight = false;
+				facingLeft = false;
 			}
 		}
 		else if (_isGround)
@@ -532,7 +532,7 @@ public class MainBossPlayer : MonoBehaviour
 		btn_Right_bool = false;
 		ani.loop = false;
 		ani.AnimationName = attack;
-		if (!spriteRight)
+		if (!facingLeft)
 		{
 			PoolManager.Pools["vukhi"].Spawn(EffectDanhthuong, transform.position + new Vector3(1f, 2f), Quaternion.identity).GetComponent<SpriteRenderer>().flipX = false;
 			// A zero-distance CircleCast acts as an overlap check. It uses radius 2, centred 1
@@ -622,7 +622,7 @@ public class MainBossPlayer : MonoBehaviour
 		// The ground effect appears 0.4 s into the animation, 3 units ahead. The skill stays busy
 		// for 1 more second, 1.4 s in all.
 		yield return new WaitForSeconds(0.4f);
-		if (!spriteRight)
+		if (!facingLeft)
 		{
 			PoolManager.Pools["vukhi"].Spawn(DamDat, transform.position + new Vector3(3f, 0f, 0f), Quaternion.identity);
 		}
@@ -648,7 +648,7 @@ public class MainBossPlayer : MonoBehaviour
 		if (!_damdat_bool && !_luot_bool && !_phanthan_bool && !_rasengan_bool && !_phitieu_bool && !_khoa_bool)
 		{
 			SoundManagerController.Instance.PlaySound(SoundManagerController.Instance.rasengan);
-			if (!spriteRight)
+			if (!facingLeft)
 			{
 				// Three projectiles are spawned in a diagonal stack, each pushed with the same
 				// horizontal force.
@@ -742,7 +742,7 @@ public class MainBossPlayer : MonoBehaviour
 			_luot_bool = true;
 			ani.loop = false;
 			ani.AnimationName = skillluot;
-			if (!spriteRight)
+			if (!facingLeft)
 			{
 				PoolManager.Pools["Effect"].Spawn(EffectLuot, transform.position, Quaternion.identity).localScale = new Vector3(-2f, 2f, 2f);
 				// A dash runs at 16 units/s for 0.6 s, about 9.6 units. FixedUpdate skips input
@@ -782,7 +782,7 @@ public class MainBossPlayer : MonoBehaviour
 			return;
 		}
 		SoundManagerController.Instance.PlaySound(SoundManagerController.Instance.untill);
-		if (!spriteRight)
+		if (!facingLeft)
 		{
 			PoolManager.Pools["vukhi"].Spawn(RasenganBoss, transform.position + new Vector3(1f, 2f), Quaternion.identity).GetComponent<Rigidbody2D>()
 				.AddForce(new Vector2(1000f, 0f));

@@ -31,7 +31,7 @@ public class Matatabi : BossBasic
     public GameObject EffectToaLinhHon;
     public GameObject LinhHon;
     int count;
-    int random;
+    int nextInCycle;
     public override void OnEnable()
     {
         // Cancelling first keeps a boss re-enabled from the pool from stacking a second Attack
@@ -114,25 +114,25 @@ public class Matatabi : BossBasic
         if(count >= 3)
         {
             count = 0;
-            if(random == 0)
+            if(nextInCycle == 0)
             {
                 r = 0;
-                random = 1;
+                nextInCycle = 1;
             }
-            else if(random==1)
+            else if(nextInCycle==1)
             {
                 r = 1;
-                random = 2;
+                nextInCycle = 2;
             }
-            else if(random==2)
+            else if(nextInCycle==2)
             {
                 r = 2;
-                random = 3;
+                nextInCycle = 3;
             }
-            else if(random == 3)
+            else if(nextInCycle == 3)
             {
                 r = 3;
-                random = 0;
+                nextInCycle = 0;
             }
         }
 

@@ -121,14 +121,14 @@ public class PlayerController : MonoBehaviour
         posplayer = transform.position;
     }
 
-    Vector3 v3;
+    Vector3 startPosition;
 
     // Start is called before the first frame update
     void Start()
     {
         // Starting x is kept, and Update writes it back every frame, so the player only ever moves
         // vertically.
-        v3 = transform.position;
+        startPosition = transform.position;
         _jumpForce = new Vector2(0f, JumpForce);
         _rigid = GetComponent<Rigidbody2D>();
         PlayerAni = GetComponent<SkeletonAnimation>();
@@ -138,7 +138,7 @@ public class PlayerController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        transform.position = new Vector3(v3.x, transform.position.y, transform.position.z);
+        transform.position = new Vector3(startPosition.x, transform.position.y, transform.position.z);
 
         _isGround = Physics2D.BoxCast(GroundCheck.position, _checkSize, 180f, Vector2.zero, 0.1f, LayerCheck);
         // Updated before the PlayerDie return so hazards still read the current position after

@@ -47,7 +47,7 @@ public class Shukaku : BossBasic
     public GameObject EffectDanhthuong;
 
     private int count;
-    private int random;
+    private int nextInCycle;
     public GameObject SkillLook;
     private Vector3 _posPlayer;
 
@@ -175,25 +175,25 @@ public class Shukaku : BossBasic
         if (count >= 3)
         {
             count = 0;
-            if (random == 0)
+            if (nextInCycle == 0)
             {
                 _tempp = 0;
-                random = 1;
+                nextInCycle = 1;
             }
-            else if (random == 1)
+            else if (nextInCycle == 1)
             {
                 _tempp = 1;
-                random = 2;
+                nextInCycle = 2;
             }
-            else if (random == 2)
+            else if (nextInCycle == 2)
             {
                 _tempp = 2;
-                random = 3;
+                nextInCycle = 3;
             }
-            else if (random == 3)
+            else if (nextInCycle == 3)
             {
                 _tempp = 3;
-                random = 0;
+                nextInCycle = 0;
             }
         }
 

@@ -16,7 +16,7 @@ public class Songoku : BossBasic
     private bool _danhthuong_bool;
     private Rigidbody2D _rigidbody2D;
     public GameObject EffectDanhthuong, EffectPhunlua, EffectToadoc, ToaDocSon;
-    private int count, random;
+    private int count, nextInCycle;
     public float speed = 1f;
     /// <summary>
     /// Cancel first so re-enabling the boss never stacks a second repeating schedule. The first
@@ -103,25 +103,25 @@ public class Songoku : BossBasic
         if (count >= 3)
         {
             count = 0;
-            if (random == 0)
+            if (nextInCycle == 0)
             {
                 k = 0;
-                random = 1;
+                nextInCycle = 1;
             }
-            else if (random == 1)
+            else if (nextInCycle == 1)
             {
                 k = 1;
-                random = 2;
+                nextInCycle = 2;
             }
-            else if (random == 2)
+            else if (nextInCycle == 2)
             {
                 k = 2;
-                random = 3;
+                nextInCycle = 3;
             }
-            else if (random == 3)
+            else if (nextInCycle == 3)
             {
                 k = 3;
-                random = 0;
+                nextInCycle = 0;
             }
         }
        

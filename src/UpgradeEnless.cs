@@ -118,18 +118,18 @@ public class UpgradeEnless : MonoBehaviour
     /// </summary>
     public void TangTimeBaove()
     {
-        int time = PlayerPrefs.GetInt("timebaove_tang", 200);
-        if (PlayerPrefs.GetInt("coin") < time)
+        int price = PlayerPrefs.GetInt("timebaove_tang", 200);
+        if (PlayerPrefs.GetInt("coin") < price)
         {
             return;
         }
-        PlayerPrefs.SetInt("timebaove_tang", time * 2);
+        PlayerPrefs.SetInt("timebaove_tang", price * 2);
         int level = PlayerPrefs.GetInt("timebaove_level", 0);
         PlayerPrefs.SetInt("timebaove_level", level += 1);
 
 
         int coinOld = PlayerPrefs.GetInt("coin");
-        PlayerPrefs.SetInt("coin", coinOld - time);
+        PlayerPrefs.SetInt("coin", coinOld - price);
         // The coin label is the first child of CoinBg. It is rewritten here because OnEnable does
         // not touch it.
         ManagerController.Ins.CoinBg.transform.GetChild(0).GetComponent<Text>().text = PlayerPrefs.GetInt("coin", 0).ToString();
@@ -146,18 +146,18 @@ public class UpgradeEnless : MonoBehaviour
     /// </summary>
     public void GiamHoiChieuUntil()
     {
-        int time = PlayerPrefs.GetInt("timehcuntill_tang", 350);
-        if (PlayerPrefs.GetInt("coin") < time)
+        int price = PlayerPrefs.GetInt("timehcuntill_tang", 350);
+        if (PlayerPrefs.GetInt("coin") < price)
         {
             return;
         }
-        PlayerPrefs.SetInt("timehcuntill_tang", time * 2);
+        PlayerPrefs.SetInt("timehcuntill_tang", price * 2);
         int level = PlayerPrefs.GetInt("timehcuntill_level", 0);
         PlayerPrefs.SetInt("timehcuntill_level", level += 1);
 
 
         int coinOld = PlayerPrefs.GetInt("coin");
-        PlayerPrefs.SetInt("coin", coinOld - time);
+        PlayerPrefs.SetInt("coin", coinOld - price);
         ManagerController.Ins.CoinBg.transform.GetChild(0).GetComponent<Text>().text = PlayerPrefs.GetInt("coin", 0).ToString();
 
         float timeKey = PlayerPrefs.GetFloat(timehcuntillkey, 8);
@@ -171,18 +171,18 @@ public class UpgradeEnless : MonoBehaviour
     /// </summary>
     public void GiamHoiChieuPhitieu()
     {
-        int time = PlayerPrefs.GetInt("timehcshuriken_tang", 250);
-        if (PlayerPrefs.GetInt("coin") < time)
+        int price = PlayerPrefs.GetInt("timehcshuriken_tang", 250);
+        if (PlayerPrefs.GetInt("coin") < price)
         {
             return;
         }
-        PlayerPrefs.SetInt("timehcshuriken_tang", time * 2);
+        PlayerPrefs.SetInt("timehcshuriken_tang", price * 2);
         int level = PlayerPrefs.GetInt("timehcshuriken_level", 0);
         PlayerPrefs.SetInt("timehcshuriken_level", level += 1);
 
 
         int coinOld = PlayerPrefs.GetInt("coin");
-        PlayerPrefs.SetInt("coin", coinOld - time);
+        PlayerPrefs.SetInt("coin", coinOld - price);
         ManagerController.Ins.CoinBg.transform.GetChild(0).GetComponent<Text>().text = PlayerPrefs.GetInt("coin", 0).ToString();
 
         float timeKey = PlayerPrefs.GetFloat(timehcshurikenkey, 6);
@@ -196,18 +196,18 @@ public class UpgradeEnless : MonoBehaviour
     /// </summary>
     public void GiamHoiChieuBaove()
     {
-        int time = PlayerPrefs.GetInt("timehcbaove_tang", 200);
-        if (PlayerPrefs.GetInt("coin") < time)
+        int price = PlayerPrefs.GetInt("timehcbaove_tang", 200);
+        if (PlayerPrefs.GetInt("coin") < price)
         {
             return;
         }
-        PlayerPrefs.SetInt("timehcbaove_tang", time * 2);
+        PlayerPrefs.SetInt("timehcbaove_tang", price * 2);
         int level = PlayerPrefs.GetInt("timehcbaove_level", 0);
         PlayerPrefs.SetInt("timehcbaove_level", level += 1);
 
 
         int coinOld = PlayerPrefs.GetInt("coin");
-        PlayerPrefs.SetInt("coin", coinOld - time);
+        PlayerPrefs.SetInt("coin", coinOld - price);
         ManagerController.Ins.CoinBg.transform.GetChild(0).GetComponent<Text>().text = PlayerPrefs.GetInt("coin", 0).ToString();
 
         float timeKey = PlayerPrefs.GetFloat(timehcbaovekey, 8);
@@ -222,18 +222,18 @@ public class UpgradeEnless : MonoBehaviour
     /// </summary>
     public void AddInfor(string key)
     {
-        int time = PlayerPrefs.GetInt(key, 300);
-        if (PlayerPrefs.GetInt("coin") < time)
+        int price = PlayerPrefs.GetInt(key, 300);
+        if (PlayerPrefs.GetInt("coin") < price)
         {
             return;
         }
-        PlayerPrefs.SetInt(key, time * 2);
+        PlayerPrefs.SetInt(key, price * 2);
         int level = PlayerPrefs.GetInt(key + "_level", 0);
         PlayerPrefs.SetInt(key + "_level", level += 1);
 
 
         int coinOld = PlayerPrefs.GetInt("coin");
-        PlayerPrefs.SetInt("coin", coinOld - time);
+        PlayerPrefs.SetInt("coin", coinOld - price);
         ManagerController.Ins.CoinBg.transform.GetChild(0).GetComponent<Text>().text = PlayerPrefs.GetInt("coin", 0).ToString();
 
         // Grows by 0.2 per level from 1, so level 3 gives 1.6.
