@@ -173,8 +173,7 @@ public class UpgradeBoss : MonoBehaviour {
 		int money = PlayerPrefs.GetInt ("coin", 0);
 		// Coins must reach the price: with giaSkill 200, 200 coins buys and 199 does not.
 		if (money >= giaSkill) {
-			int m = PlayerPrefs.GetInt ("coin", 0);
-			PlayerPrefs.SetInt ("coin", m - giaSkill);
+			PlayerPrefs.SetInt ("coin", money - giaSkill);
 			BuyButton.interactable = false;
 			ImageBuy.gameObject.SetActive (false);
 			SaveOpen (SkillBuy.Index, 2);
