@@ -6,8 +6,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 10 (boss skills), 11 (boss list), 12 (boss fight start), 13 (boss-mode controls),
-/// 14 (boss attacks) and 15 (boss win and lose).</summary>
+/// <summary>Boss skills, the boss list, the fight start, boss-mode controls, the bosses' attacks, and
+/// the boss win and lose.</summary>
 public class BossTests
 {
 	static BossBasic Boss => ManagerControllBoss.Instance.CurrentBoss;
@@ -46,7 +46,7 @@ public class BossTests
 		Assert.True(Play.Active("ManBoss") && !Play.Active("ManEnless"));
 	}
 
-	// ---- Job 10: boss skills ----
+	// ---- Boss skills ----
 
 	// A skill a boss win opened (listopen 1) costs 200 coins: 199 is short, 200 is exactly enough.
 	[Theory]
@@ -96,7 +96,7 @@ public class BossTests
 		Play.NoErrors();
 	}
 
-	// ---- Job 11: the boss list ----
+	// ---- The boss list ----
 
 	// Pages are 800 px (0.25 of the list): past 5% of a page moves one page, past half a page still
 	// one, less than 5% springs back.
@@ -130,7 +130,7 @@ public class BossTests
 		Play.NoErrors();
 	}
 
-	// ---- Jobs 12 and 14: each boss's fight, its four attacks and their damage ----
+	// ---- Each boss's fight, its four attacks and their damage ----
 
 	// The attacks by the boss animation each starts ("a/b": either) and the damage of each of its
 	// hits by tag (bsk1 .2, bboom .4, linhhon .1, luamatatabi .2, a strike .3); stepBack: the attack
@@ -191,7 +191,7 @@ public class BossTests
 		Play.NoErrors();
 	}
 
-	// Issue 4, mend 6: Songoku's shake jitters the camera for 3 s at full strength until 2.25 s,
+	// Songoku's shake jitters the camera for 3 s at full strength until 2.25 s,
 	// fades to nothing at 3 s and leaves the camera where it was.
 	[Fact]
 	public void SongokuShake_LastsThreeSecondsAndFades()
@@ -211,7 +211,7 @@ public class BossTests
 		Play.NoErrors();
 	}
 
-	// ---- Job 13: boss-mode controls ----
+	// ---- Boss-mode controls ----
 
 	[Fact]
 	public void BossControls_MoveJumpMeleeAndCameraInsideBackground()
@@ -317,7 +317,7 @@ public class BossTests
 		Play.NoErrors();
 	}
 
-	// Issue 4, mend 1 (boss half): after the shield-time upgrade ("timebaove" 3 -> 4) the boss-mode
+	// After the shield-time upgrade ("timebaove" 3 -> 4) the boss-mode
 	// shield refuses damage for 4 s, not 3.
 	[Fact]
 	public void ShieldUpgrade_BossShieldLastsFourSeconds()
@@ -341,7 +341,7 @@ public class BossTests
 		Play.NoErrors();
 	}
 
-	// ---- Job 15: boss win and lose ----
+	// ---- Boss win and lose ----
 
 	// The killing blow: the die animation, the next skill opened to buy (bosses 1-3), "max_lv" and
 	// "killboss" raised to this boss (never lowered), the win panel and one ad, though clones cast

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 3–9 (the endless run, its quests and upgrades), 19 (small prefab behaviours) and 20 (layout pieces).</summary>
+/// <summary>The endless run, its quests and upgrades, small prefab behaviours and layout pieces.</summary>
 public class EndlessTests
 {
 	static PlayerController Player => PlayerController.Instance;
@@ -49,7 +49,7 @@ public class EndlessTests
 		Play.Tap("BtnUpgrade");
 	}
 
-	// ---- Job 3: select a level ----
+	// ---- Select a level ----
 
 	[Fact]
 	public void SelectLevel_LaysFirstBatchAndStartsRun()
@@ -119,7 +119,7 @@ public class EndlessTests
 		Assert.Equal(winlv, PlayerPrefs.GetInt("winlv"));
 	}
 
-	// ---- Job 4: runner controls ----
+	// ---- Runner controls ----
 
 	[Fact]
 	public void Controls_JumpTwiceAttackAndCastSkills()
@@ -185,7 +185,7 @@ public class EndlessTests
 		Assert.Null(GameObject.Find("Rasengan(Clone)001"));
 	}
 
-	// ---- Job 5: pickups and hazards ----
+	// ---- Pickups and hazards ----
 
 	[Fact]
 	public void Pickups_CoinSavedHealthAndManaRestoredToMax()
@@ -279,7 +279,7 @@ public class EndlessTests
 		Assert.Equal("1", Play.Text("TxtCountKill"));
 	}
 
-	// ---- Job 6: win ----
+	// ---- Win ----
 
 	[Theory]
 	[InlineData(0, "bgBoss")]
@@ -301,7 +301,7 @@ public class EndlessTests
 		Assert.Equal(sound == 0, SoundManagerController.Instance.BackgroundSound.isPlaying);
 	}
 
-	// ---- Job 7: lose, pause and revive ----
+	// ---- Lose, pause and revive ----
 
 	[Fact]
 	public void Lose_DieAnimationThenPanelWithCoinTimeKills()
@@ -382,7 +382,7 @@ public class EndlessTests
 		Assert.False(Play.Active("PanelPause"));
 	}
 
-	// ---- Job 8: quests ----
+	// ---- Quests ----
 
 	[Fact]
 	public void Quests_ShowProgressAndClaimPaysRaisesTierSavesTexts()
@@ -450,7 +450,7 @@ public class EndlessTests
 		Assert.Equal(tier + 1, PlayerPrefs.GetInt(tierKey));
 	}
 
-	// ---- Job 9: endless upgrades ----
+	// ---- Endless upgrades ----
 
 	[Fact]
 	public void Upgrades_ChargeDoublePriceAndLevelUp()
@@ -484,7 +484,7 @@ public class EndlessTests
 		Assert.Equal("lv. 1", Play.Text("Level" + upgrade));
 	}
 
-	// Issue 4, mend 2: the prices shown before a first purchase are those charged.
+	// The prices shown before a first purchase are those charged.
 	[Fact]
 	public void UpgradePrices_ShownAsChargedBeforeFirstPurchase()
 	{
@@ -531,7 +531,7 @@ public class EndlessTests
 		Assert.False(Play.Active("EffectBaove"));
 	}
 
-	// Issue 4, mend 1: after the shield-time upgrade the shield lasts 4 s, not 3.
+	// After the shield-time upgrade the shield lasts 4 s, not 3.
 	[Fact]
 	public void ShieldTimeUpgrade_ShieldLasts4s()
 	{
@@ -549,7 +549,7 @@ public class EndlessTests
 		Assert.False(Play.Active("EffectBaove"));
 	}
 
-	// Issue 4, mend 3: a first cooldown purchase lowers the cooldown in force by 1 s.
+	// A first cooldown purchase lowers the cooldown in force by 1 s.
 	[Theory]
 	[InlineData("GiamHcBaove", 200, "BtnSkill1", 7)]
 	[InlineData("GiamHcPhitieu", 250, "BtnSkill2", 5)]
@@ -568,7 +568,7 @@ public class EndlessTests
 		Assert.True(Play.Get<Image>(skill).raycastTarget);
 	}
 
-	// ---- Job 19: small behaviours on prefabs ----
+	// ---- Small behaviours on prefabs ----
 
 	[Fact]
 	public void Effects_DespawnAfterOneSecond()
@@ -656,7 +656,7 @@ public class EndlessTests
 		Assert.Equal(bars.ValueHealth2, bars.Health2.fillAmount, 2);
 	}
 
-	// ---- Job 20: layout pieces ----
+	// ---- Layout pieces ----
 
 	[Fact]
 	public void Layout_RepeatsAfterTheLengthLaid()

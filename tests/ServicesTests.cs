@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1 (launch), 2 (home tabs), 16 (ads), 17 (Facebook) and 18 (sound).</summary>
+/// <summary>Launch, home tabs, ads, Facebook and sound.</summary>
 public class ServicesTests
 {
 	static AudioSource Music => SoundManagerController.Instance.BackgroundSound;
@@ -100,7 +100,7 @@ public class ServicesTests
 		Assert.True(Play.Active("PanelHome"));
 	}
 
-	// Issue 4, mend 5: the map tab shows the coin counter, as the other two tabs do.
+	// The map tab shows the coin counter, as the other two tabs do.
 	[Fact]
 	public void MapTab_ShowsCoinCounter()
 	{
