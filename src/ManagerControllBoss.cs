@@ -149,8 +149,8 @@ public class ManagerControllBoss : MonoBehaviour {
         ManEnless.SetActive(true);
 
         // "lv" is stored before SelectLv reads it back, so stage 2 leads to stage 3.
-        int a = PlayerPrefs.GetInt("lv", 1);
-        PlayerPrefs.SetInt("lv", (a +1));
+        int level = PlayerPrefs.GetInt("lv", 1);
+        PlayerPrefs.SetInt("lv", (level +1));
 
         ManagerController.Ins.SelectLv(PlayerPrefs.GetInt("lv", 1));
     }
